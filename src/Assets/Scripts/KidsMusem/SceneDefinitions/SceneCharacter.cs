@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IWearableEvents {
+
+	void OnWearing(CharacterProperty character);
+	void OnReleaseFromWearing(CharacterProperty character);
+}

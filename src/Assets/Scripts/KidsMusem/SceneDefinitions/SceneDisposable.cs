@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IDisposableEvent {
+
+	void OnDisposeStart ();
+	void OnDisposeEnd ();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ILocationState {
+    void OnLocationEnter();
+	void OnLocationStateChange (int newState);
+}

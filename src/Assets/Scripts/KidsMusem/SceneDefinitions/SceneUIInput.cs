@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public interface IFeedbackAction {
+
+	void PlayFeedbackAction (PointerEventData eventData);
+}

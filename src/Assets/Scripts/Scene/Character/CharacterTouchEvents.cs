@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class CharacterTouchEvents : TouchEvent
+{
+    CharacterVoices characterVoices;
+
+    public override bool OnTouchStarted(PointerEventData eventData = null)
+    {
+        characterVoices.PlayPickupVoice();
+        return false;
+    }
+
+    void Awake()
+    {
+        characterVoices = GetComponent<CharacterVoices>();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GameState {
+	AppStart,
+	Intro,
+	GameTitle,
+	Playing,
+	Paused
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class SwitchViewOnDrinkDepleted : MonoBehaviour, IDrinkPropertyEvent
+{
+    public GameObject viewOnDrinkFull;
+    public GameObject viewOnDrinkDepleted;
+
+
+    void IDrinkPropertyEvent.OnDrinkDepleted()
+    {
+        viewOnDrinkFull.SetActive(false);
+        viewOnDrinkDepleted.SetActive(true);
+    }
+
+    void IDrinkPropertyEvent.OnDrinkRefill()
+    {
+        
+    }
+
+
+    // Private Methods
+
+    private void Awake()
+    {
+        viewOnDrinkFull.SetActive(true);
+        viewOnDrinkDepleted.SetActive(false);
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum DrinkType {
+	Water,
+	Coffee,
+	Tea,
+	Orange,
+	Lemon
+}
+
+public enum DisposableType {
+	Packaging,
+	Paper,
+	Organic
+}

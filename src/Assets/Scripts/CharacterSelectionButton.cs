@@ -77,7 +77,7 @@ public class CharacterSelectionButton : MonoBehaviour
         });
     }
 
-    public void Pop(float delay)
+    public void Pop(float delay = 0f)
     {
         if (popTweener != null)
             popTweener.Kill();

@@ -200,7 +200,6 @@ public class GameUIManager : Singleton<GameUIManager> {
 	}
 
     void Awake() {
-		GameManager.instance.appDefinition.isFullVersion = true;
         MenuButton.SetActive (false);
         GameTitleGroup.SetActive (false);
         BuyFullVersionGroup.SetActive (false);

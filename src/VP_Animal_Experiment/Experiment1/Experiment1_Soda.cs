@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZenraNia;
-using PoolPartyKit;
 using DG.Tweening;
 
 public class Experiment1_Soda : MonoBehaviour

@@ -1,5 +1,4 @@
 using ZenraNia;
-using PoolPartyKit;
 using System.Collections;
 using UnityEngine;
 using DG.Tweening;

@@ -20,7 +20,7 @@ public enum InteractableType {
 }
 
 public enum StorableType {
-	Generic,
+	Both,
 	FireExtinguisher,
 	ConveyorFood,
 	WoodPlank,

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AppDefinition : MonoBehaviour {
+	public bool isFullVersion;
+	public string inAppId;
+	public string appID;
+	public string appNameID;
+}

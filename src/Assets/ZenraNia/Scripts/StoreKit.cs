@@ -75,8 +75,9 @@ namespace ZenraNia
             GameManager.instance.appDefinition.isFullVersion = true;
             PlayerPrefs.SetInt("StoreKitFullVersion", 1);
 
-            if (SceneLocationController.instance != null)
-                SceneLocationController.instance.characterSelectionDock.OnUserBoughtFullVersion();
+            SceneLocationController sceneLocationController = (SceneLocationController)FindObjectOfType(typeof(SceneLocationController));
+            if (sceneLocationController != null)
+                sceneLocationController.characterSelectionDock.OnUserBoughtFullVersion();
 
             GameUIManager.instance.HideBuyFullVersion();
             GameManager.instance.analyticsKit.PostTransaction(product.id, product.localizedPrice);

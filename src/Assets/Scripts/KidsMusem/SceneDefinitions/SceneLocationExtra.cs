@@ -20,7 +20,7 @@ public enum InteractableType {
 }
 
 public enum StorableType {
-	Both,
+	Generic,
 	FireExtinguisher,
 	ConveyorFood,
 	WoodPlank,
@@ -30,7 +30,8 @@ public enum StorableType {
 	LaboratoryBattery,
 	LaboratoryGear,
 	LaboratoryBeaker,
-	ClassBoard
+	ClassBoard,
+	Both = Generic
 }
 
 public enum StorableSize {

@@ -150,8 +150,10 @@ namespace UnityEngine
         {
             if (!self.live || !other.live) return;
             object arg = collision ? (object)new Collision { collider = other } : other;
-            foreach (Component c in self.gameObject.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken) Engine.SendMessage(mb, message, arg);
+            Rigidbody body = self.attachedRigidbody;   // as Unity: the collider's object, then its rigidbody's object
+            foreach (GameObject go in body != null && body.gameObject != self.gameObject ? new[] { self.gameObject, body.gameObject } : new[] { self.gameObject })
+                foreach (Component c in go.components.ToArray())
+                    if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken) Engine.SendMessage(mb, message, arg);
         }
 
         static List<RaycastHit> Cast(Ray ray, float radius, float maxDistance, int layerMask)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, written from this project's calls: the app store, reduced to the calls the
-// store kit makes. It answers unpaid: a purchase fails and a restore finds nothing, unless the host or a test
+// store kit makes. It answers unpaid: a purchase fails and a restore finds nothing, unless a test's own call
 // marked the product as bought. Prices are the ones the host gave.
 using System;
 using System.Collections.Generic;

@@ -41,7 +41,7 @@ public class MoreAppsButton : MonoBehaviour {
                 gameObject.SetActive(false);
                 break;
             case GameState.GameTitle:
-                gameObject.SetActive(false);
+                gameObject.SetActive(true);
                 StartCoroutine(StartAnimatingIcon());
                 break;
             case GameState.Playing:

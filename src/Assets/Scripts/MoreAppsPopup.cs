@@ -11,6 +11,11 @@ public class MoreAppsPopup : PopupUIManagerWindowBase {
 	bool isAdLoaded = false;
 
 	public void Show () {
+		Show(true, 0);
+		if (!isAdLoaded) {
+			LoadAds();
+		}
+		CalculateScrollBounds();
     }
 
 	public void OnTapCloseButton () {
@@ -18,6 +23,12 @@ public class MoreAppsPopup : PopupUIManagerWindowBase {
 	}
 
 	void LoadAds() {
+		foreach (MoreAppsUnit moreAppsUnit in Singleton<GameManager>.instance.adBundleLoader.loadedMoreAppsAssetBundle.moreAppsUnits) {
+			if (moreAppsUnit.id != Singleton<GameManager>.instance.appDefinition.appNameID) {
+				moreAppsUnit.transform.SetParent(adsGroup, false);
+			}
+		}
+		isAdLoaded = true;
     }
 
     void CalculateScrollBounds () {

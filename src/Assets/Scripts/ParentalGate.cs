@@ -34,6 +34,13 @@ public class ParentalGate : PopupUIManagerWindowBase {
 	};
 
 	public void Show (string parentalGateReason, System.Action onParentalGateSuccess) {
+		this.parentalGateReason = parentalGateReason;
+		this.onParentalGateSuccess = onParentalGateSuccess;
+		pinkButtonProgress.fillAmount = yellowButtonProgress.fillAmount = greenButtonProgress.fillAmount = 0;
+		SetChallenge();
+		SetText();
+		Show(false, 0);
+		StartCoroutine(PlayOpenWindowClip(0));
     }
 
     IEnumerator PlayOpenWindowClip (float waitTime) {
@@ -78,7 +85,7 @@ public class ParentalGate : PopupUIManagerWindowBase {
 		Singleton<GameManager>.instance.analyticsKit.Post("ParentalGateClosedByUser", new Dictionary<string, object> {
 			{ "GateReason", parentalGateReason }
 		});
-		Close();
+		Close(false);
 	}
 
 	public void OnLockTap (string lockColor) {

@@ -14,7 +14,8 @@ public class SwitchViewOnDrinkDepleted : MonoBehaviour, IDrinkPropertyEvent
 
     void IDrinkPropertyEvent.OnDrinkRefill()
     {
-        
+        viewOnDrinkFull.SetActive(true);
+        viewOnDrinkDepleted.SetActive(false);
     }
 
 

@@ -217,6 +217,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 		if (!GameDelegate.instance.allowDrag) {
 			CancelDrag (eventData);
+			return;
 		}
 
 

@@ -373,7 +373,7 @@ public class ReceiverStorage : ReceiverReaction
                 }
             }
         }
-        else if (destinationSmall != null)
+        if (destinationSmall != null)
         {
             for (int i = destinationSmall.childCount; i > 0; i--)
             {
@@ -385,7 +385,7 @@ public class ReceiverStorage : ReceiverReaction
                 }
             }
         }
-        else if (destinationMedium != null)
+        if (destinationMedium != null)
         {
             for (int i = destinationMedium.childCount; i > 0; i--)
             {
@@ -397,7 +397,7 @@ public class ReceiverStorage : ReceiverReaction
                 }
             }
         }
-        else if (destinationLarge != null)
+        if (destinationLarge != null)
         {
             for (int i = destinationLarge.childCount; i > 0; i--)
             {
@@ -409,7 +409,7 @@ public class ReceiverStorage : ReceiverReaction
                 }
             }
         }
-        else if (destinationExtraLarge != null)
+        if (destinationExtraLarge != null)
         {
             for (int i = destinationExtraLarge.childCount; i > 0; i--)
             {
@@ -421,7 +421,7 @@ public class ReceiverStorage : ReceiverReaction
                 }
             }
         }
-        else if (destinationCostumes != null)
+        if (destinationCostumes != null)
         {
             for (int i = destinationCostumes.childCount; i > 0; i--)
             {

@@ -74,7 +74,7 @@ public class LabDisplay : MonoBehaviour, IPointerClickHandler
         StartCoroutine(displayCoroutine);
     }
 
-    private void Start()
+    private void Awake()
     {
         actualScreenNum = Random.Range(0, displayScreens.Length);
         allowTap = true;

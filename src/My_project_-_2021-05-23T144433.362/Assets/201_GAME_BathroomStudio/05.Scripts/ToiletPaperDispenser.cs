@@ -7,8 +7,9 @@ public class ToiletPaperDispenser : MonoBehaviour, IBeginDragHandler, IDragHandl
     public GameObject paperRollView;
     public Transform paperGroup;
 
-    void Start()
+    System.Collections.IEnumerator Start()
     {
+        yield return null;
         for (int i = 0; i < paperGroup.childCount; i++)
         {
             paperGroup.GetChild(i).gameObject.SetActive(false);

@@ -81,7 +81,6 @@ public class BoardToolReceiver : ReceiverReaction
 			toy.transform.SetParent(SceneLocationController.instance.actualLocation.interactablesGroup);
 			if (interactable.storable.receiverStorage != null) {
 				ReceiverStorage receiverStorage = interactable.storable.receiverStorage;
-				receiverStorage.ReleaseStoredInteractable(null);
 				interactable.storable.ReleaseFromStoring();
 				receiverStorage.StoreInteractable(toy.storable);
 			}

@@ -14,7 +14,7 @@ public class LaunchTests : GameTest
 		GameObject curtain = p.curtain.curtainRootGroup.gameObject;
 		Assert.Equal("English", PlayerPrefs.GetString("LanguagePreference"));
 
-		Engine.Step();
+		Engine.Step(2);
 		Assert.True(curtain.activeInHierarchy);
 		Assert.Equal(GameState.GameTitle, p.gameManager.gameState);
 		Assert.True(p.gameUIManager.GameTitleGroup.activeSelf);

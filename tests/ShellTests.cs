@@ -176,10 +176,9 @@ public class ShellTests : GameTest
 		MoreAppsPopup popup = null;
 		MoreAppsButton button = null;
 		Persistent p = null;
-		// The button is in the starting scene and listens before GameDelegate sets the title state.
 		Engine.Build(() => {
-			(popup, button) = MoreApps();
 			p = BuildPersistent(info);
+			(popup, button) = MoreApps();
 		});
 		Engine.Run(2.5f);
 		Assert.True(p.gameManager.adBundleLoader.isAdBundleLoaded);

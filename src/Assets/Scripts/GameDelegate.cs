@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using ZenraNia;
@@ -32,8 +33,10 @@ public class GameDelegate : Singleton<GameDelegate> {
 		}
 	}
 
-	void Start () {
+	IEnumerator Start () {
 		GameManager.instance.gameStateChanged += OnGameStateChanged;
+		// One frame on, so that every listener that subscribes in its Start hears the title
+		yield return null;
 		GameManager.instance.SetGameState (GameState.GameTitle);
 	}
 }

@@ -36,7 +36,7 @@ static class Program
 			+ "), bundle loaded: " + p.gameManager.adBundleLoader.isAdBundleLoaded
 			+ (p.gameManager.adBundleLoader.isAdBundleLoaded ? ", button shows " + p.gameManager.adBundleLoader.GetMoreAppsUnitForButton().id : ""));
 
-		Play("Play", ui.OnTapOnPlayButton, 1f);
+		Play("Play (the intro cut-scene needs a scene of its own, which this example does not build)", ui.OnTapOnPlayButton, 1f);
 		if (GameManager.instance.gameState != GameState.Playing) {
 			// The intro cut-scene needs its own big scene (a test builds it); here Play again goes on to Playing.
 			Play("Play again (the intro runs in its own scene)", () => {

@@ -52,6 +52,16 @@ public class IntroTests : GameTest
 		Engine.Run(0.6f);
 		Assert.True(s.room.controller.characterSelectionDock.slider.dockOpened);
 		Assert.All(docked, c => Assert.False(c.selectionButton.gameObject.activeSelf));
+
+		// Home shows the title again; Play from there goes straight back to Playing.
+		ui.OnTapOnHomeButton();
+		Engine.Step();
+		Assert.Equal(GameState.GameTitle, p.gameManager.gameState);
+		Assert.True(ui.GameTitleGroup.activeSelf && !ui.MenuButton.activeSelf);
+		ui.OnTapOnPlayButton();
+		Engine.Step();
+		Assert.Equal(GameState.Playing, p.gameManager.gameState);
+		Assert.True(!ui.GameTitleGroup.activeSelf && ui.MenuButton.activeSelf);
 		Assert.Empty(errors);
 	}
 }

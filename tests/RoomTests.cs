@@ -2,6 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Analytics;
+using UnityEngine.Events;
 using Xunit;
 using Example;
 using static Example.SceneBuilder;
@@ -241,12 +242,13 @@ public class RoomTests : GameTest
 		Engine.Run(0.8f);
 		Assert.True(stage.leftCurtain.localScale.x > 4f);
 		Assert.False(stage.rightShelfState3.GetComponent<Collider>().enabled || stage.leftShelfState1.GetComponent<Collider>().enabled);
-		Engine.Run(2.5f);
+		Engine.Run(1f);
+		Assert.True(Playing(stage.stageClip));
+		Engine.Run(1.5f);
 		Assert.Equal(1f, stage.leftCurtain.localScale.x, 2);
 		Assert.Equal(180f, stage.leftBush.localEulerAngles.z, 1);
 		Assert.Equal(-1.5f, stage.keynoteDesk.localPosition.y, 2);
 		Assert.Equal(0f, stage.leftShelfGroup.localPosition.y, 2);
-		Assert.True(Playing(stage.stageClip));
 		Assert.True(stage.leftShelfState1.GetComponent<Collider>().enabled);
 		Assert.False(stage.rightShelfState3.GetComponent<Collider>().enabled);
 		Assert.Empty(errors);
@@ -298,6 +300,171 @@ public class RoomTests : GameTest
 		Assert.Equal(0.2f, curtains.LeftCurtainView.localScale.x, 2);
 		curtains.OnLeftCurtainTouchDown(2f);
 		Assert.Equal(1f, curtains.LeftCurtainView.localScale.x, 2);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void TappedPropRunsEachOfItsFeedbackActionsOncePerCooldown()
+	{
+		Transform view = null, lid = null;
+		GameObject glow = null;
+		Collider drawer = null;
+		ParticleSystem sparks = null;
+		FeedbackActionToggleAudioClip hum = null;
+		AudioClip ding = new AudioClip("ding", 1f), dong = new AudioClip("dong", 1f);
+		var (p, room) = Play(r => {
+			GameObject go = Prop<TapReaction>("Lamp", Interactables(r.first), new Vector3(-3f, 4f, 10f)).gameObject;
+			view = Obj("View", go.transform).transform;
+			lid = Obj("Lid", go.transform).transform;
+			glow = Obj("Glow", go.transform);
+			drawer = Box(Obj("Drawer", go.transform), Vector3.one * 0.2f);
+			sparks = Add<ParticleSystem>(Obj("Sparks", go.transform), s => s.playOnAwake = false);
+			Add<FeedbackActionBounce>(go, a => a.target = view);
+			Add<FeedbackActionMoveTransform>(go, a => { a.target = view; a.positionOnEnabled = Vector3.up; });
+			Add<FeedbackActionRotateTransform>(go, a => { a.target = lid; a.rotationOnEnabled = new Vector3(0f, 0f, 90f); });
+			Add<FeedbackActionToggleGameObject>(go, a => a.target = glow);
+			Add<FeedbackActionToggleColliders>(go, a => { a.target = drawer.gameObject; a.activeOnStart = true; });
+			Add<FeedbackActionToggleParticles>(go, a => a.particles = sparks);
+			Add<FeedbackActionPlayClip>(go, a => a.clips = new[] { ding, dong });
+			hum = Add<FeedbackActionToggleAudioClip>(go, a => { Clips(a, 5f); a.playInLoop = true; });
+		});
+		Assert.False(glow.activeSelf || sparks.isPlaying);
+
+		Engine.Tap(ScreenOf(lid));
+		Assert.True(view.localScale.y < 0.95f);
+		Engine.Run(0.6f);
+		Engine.Tap(ScreenOf(lid));
+		Near(Vector3.up, view.localPosition);
+		Near(Vector3.one, view.localScale);
+		Assert.Equal(90f, lid.localEulerAngles.z, 1);
+		Assert.True(glow.activeSelf && sparks.isPlaying && Playing(ding) && Playing(p.sceneSound.OnTapSound));
+		Assert.False(drawer.enabled);
+		Assert.True(SourceOf(hum.activeClip).loop);
+		Assert.True(p.effects.TapParticles.transform.GetChild(0).gameObject.activeSelf);
+
+		Engine.Run(0.5f);
+		Engine.Tap(ScreenOf(lid));
+		Engine.Run(0.6f);
+		Near(Vector3.zero, view.localPosition);
+		Assert.Equal(0f, lid.localEulerAngles.z, 1);
+		Assert.False(glow.activeSelf || sparks.isPlaying || SourceOf(hum.activeClip).loop);
+		Assert.True(drawer.enabled && Playing(dong) && SourceOf(hum.inactiveClip).loop);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void ClockSpinsToTheNextTimeAndTheRadioPlaysNotesForNineSeconds()
+	{
+		ClockFeedbackAction clock = null;
+		FeedbackActionRadio radio = null;
+		var (p, room) = Play(r => {
+			clock = Prop<ClockFeedbackAction>("Clock", Interactables(r.first), new Vector3(0f, 5f, 10f), Parts);
+			radio = Prop<FeedbackActionRadio>("Radio", Interactables(r.first), new Vector3(-3f, 4f, 10f), a => {
+				a.musicalNotesParticles = Add<ParticleSystem>(Obj("Notes", a.transform), n => n.playOnAwake = false);
+				Clips(a);
+			});
+			Add<TapReaction>(clock.gameObject);
+			Add<TapReaction>(radio.gameObject);
+		});
+		float minute = clock.minuteHand.localEulerAngles.z;
+		Engine.Run(1f);
+		Assert.NotEqual(minute, clock.minuteHand.localEulerAngles.z, 1);
+
+		Engine.Tap(ScreenOf(clock));
+		Engine.Tap(ScreenOf(radio));
+		Assert.True(clock.clock.localScale.x > 1.02f);
+		Assert.True(Playing(p.sceneSound.ascendentPlops) && Playing(radio.shortMusicClip));
+		Assert.True(radio.musicalNotesParticles.isPlaying);
+		Engine.Run(2.1f);
+		Assert.Equal(270f, clock.hourHand.localEulerAngles.z, 1);
+		Engine.Run(7f);
+		Assert.False(radio.musicalNotesParticles.isPlaying);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void SlidingCabinetDoorsOpenOneStorageAtATimeAndHideTheCoveredDoor()
+	{
+		SlidingDoorTapReaction left = null, right = null;
+		Collider leftShelf = null, rightShelf = null;
+		var (p, room) = Play(r => {
+			GameObject cabinet = Obj("Cabinet", Interactables(r.first), new Vector3(0f, -2.5f, 10f));
+			SlidingDoorController controller = Add<SlidingDoorController>(cabinet);
+			SlidingDoorTapReaction Door(string name, float x) {
+				var d = Prop<SlidingDoorTapReaction>(name, cabinet.transform, new Vector3(x, 0f, 0f), t => {
+					t.slidingDoorController = controller;
+					t.tapDetector = t.GetComponent<Collider>();
+				});
+				Add<TapReaction>(d.gameObject);
+				return d;
+			}
+			controller.leftDoor = left = Door("LeftDoor", -1f);
+			controller.rightDoor = right = Door("RightDoor", 1f);
+			right.side = 1;
+			controller.leftStorage = Obj("LeftStorage", cabinet.transform, new Vector3(-1f, 0f, 1f));
+			controller.rightStorage = Obj("RightStorage", cabinet.transform, new Vector3(1f, 0f, 1f));
+			leftShelf = Box(Obj("Shelf", controller.leftStorage.transform), Vector3.one);
+			rightShelf = Box(Obj("Shelf", controller.rightStorage.transform), Vector3.one);
+		});
+		Assert.False(leftShelf.enabled || rightShelf.enabled);
+
+		Engine.Tap(ScreenOf(left));
+		Assert.True(leftShelf.enabled);
+		Assert.False(rightShelf.enabled || right.tapDetector.enabled);
+		Engine.Run(1.1f);
+		Engine.Tap(ScreenOf(right));
+		Assert.Equal(1, right.side);
+
+		Engine.Tap(ScreenOf(left));
+		Assert.False(leftShelf.enabled || rightShelf.enabled);
+		Engine.Run(1.1f);
+		Engine.Tap(ScreenOf(right));
+		Assert.True(rightShelf.enabled);
+		Assert.False(leftShelf.enabled);
+		Assert.Empty(errors);
+	}
+
+	[Fact]
+	public void GarbageTurnsUpInTheGardenOneAtATimeAndComesBackOnlyAfterItIsTrashed()
+	{
+		LocationGarbageDispatcher dispatcher = null;
+		TrashBin bin = null;
+		var (p, room) = Play(r => {
+			Transform items = Interactables(r.second);
+			dispatcher = Add<LocationGarbageDispatcher>(Obj("Garbage", r.second.transform), d => {
+				d.location = r.second;
+				Obj("Spot", d.transform, new Vector3(-1f, 1f, 10f));
+				d.garbageObjects = new[] { BuildItem("Can", items, Vector3.zero, true), BuildItem("Peel", items, Vector3.zero, true) };
+				foreach (Interactable g in d.garbageObjects) Add<ReturnToGarbageDispatcher>(g.gameObject);
+			});
+			var entered = new UnityEvent();
+			entered.AddListener(dispatcher.CheckIfShouldDispatchGarbage);
+			r.second.locationEvents = new[] { entered };
+			bin = BuildTrashBin("Bin", items, new Vector3(2f, 0.8f, 10f));
+		});
+		Random.InitState(3);
+		Interactable[] Out() => dispatcher.garbageObjects.Where(g => g.gameObject.activeSelf).ToArray();
+		// Enters the garden (coming back from the classroom in between), until garbage is out if untilOut.
+		void Visit(int times, bool untilOut) {
+			for (int i = 0; i < times && !(untilOut && Out().Length > 0); i++) {
+				if (room.controller.actualLocation == room.second) { Engine.Tap(ScreenOf(room.toFirst)); Engine.Run(1.5f); }
+				Engine.Tap(ScreenOf(room.toSecond));
+				Engine.Run(1.5f);
+			}
+		}
+		Assert.Empty(Out());
+		Visit(40, true);
+		Assert.Single(Out());
+		Near(dispatcher.transform.GetChild(0).position, Out()[0].transform.position);
+		Visit(12, false);
+		Interactable garbage = Assert.Single(Out());
+
+		DragAndHold(ScreenOf(garbage), ScreenOf(bin));
+		Engine.PointerUp(ScreenOf(bin));
+		Engine.Run(1.5f);
+		Assert.Empty(Out());
+		Visit(40, true);
+		Assert.Single(Out());
 		Assert.Empty(errors);
 	}
 }

@@ -66,10 +66,13 @@ public class SoundLanguageTests : GameTest
 	}
 
 	[Fact]
-	public void LanguageComesFromTheDeviceCyclesAndIsKeptForTheNextLaunch()
+	public void LanguageComesFromTheDeviceCyclesAndIsKeptAndTheGateSpeaksIt()
 	{
 		Application.systemLanguage = SystemLanguage.Portuguese;
 		var (p, _) = Play();
+		p.gameUIManager.OnTapOnParentalControlButton();
+		Engine.Run(0.5f);
+		Assert.Contains("Toque o cadeado", p.parentalGate.instructionsLabel.text);
 		ParentalControl control = p.parentalControl;
 		control.Show();
 		Engine.Run(0.5f);
@@ -82,7 +85,9 @@ public class SoundLanguageTests : GameTest
 		control.OnContactButtonTap();
 		Assert.EndsWith("support", Application.openedURLs[^1]);
 		control.OnTapLanguageButton();
-		Assert.Equal(SupportedLanguage.Spanish, p.gameManager.languageKit.GetLanguage());
+		p.gameUIManager.OnTapOnParentalControlButton();
+		Engine.Run(0.5f);
+		Assert.Contains("Pulsa el candado", p.parentalGate.instructionsLabel.text);
 
 		LanguageKit nextLaunch = null;
 		Engine.Build(() => nextLaunch = Add<LanguageKit>(Obj("NextLaunch")));

@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using Example;
 using static Example.SceneBuilder;
+using static TestScenes;
 using Object = UnityEngine.Object;
 
 public class IntroScene
@@ -16,17 +17,7 @@ public class IntroScene
 public static class CharacterScenes
 {
 	/// <summary>Persistent objects and the small room (with `more` added to it in the same load), in Playing state.</summary>
-	public static (Persistent p, Room room) RoomWith(Action<Room> more)
-	{
-		Persistent p = null;
-		Room room = null;
-		Engine.Build(() => p = BuildPersistent());
-		Engine.Build(() => { room = BuildRoom(); DockOnCamera(room); more(room); });
-		Engine.Step();
-		p.gameManager.SetGameState(GameState.Playing);
-		Engine.Run(0.5f);
-		return (p, room);
-	}
+	public static (Persistent p, Room room) RoomWith(Action<Room> more) => PlayingRoom(r => { DockOnCamera(r); more(r); });
 
 	/// <summary>A character with limb touch detectors (in front of the body) and limb receivers on layer 13.</summary>
 	public static CharacterProperty Character(string name, Transform parent, Vector3 localPosition, LocationController location = null,
@@ -39,9 +30,7 @@ public static class CharacterScenes
 			c.touchDetectors[i].transform.localPosition = at[i];
 			CharacterBodyPart part = parts[i];
 			Add<CharacterExtremityTouchDetector>(c.touchDetectors[i].gameObject, d => d.detectorBodyPart = part);
-			GameObject receiver = Obj(part + "Receiver", c.touchDetectors[i].transform.parent, at[i] + new Vector3(0f, 0f, 0.4f), 13);
-			Box(receiver, new Vector3(0.4f, 0.4f, 0.4f));
-			Add<CharacterExtremityReceiver>(receiver, r => r.receiverBodyPart = part);
+			Limb(c.touchDetectors[i].transform.parent, part, at[i] + new Vector3(0f, 0f, 0.4f), 0.4f);
 		}
 		c.containerHandL.localPosition = at[2] + new Vector3(0f, 0f, 0.4f);
 		c.containerHandR.localPosition = at[3] + new Vector3(0f, 0f, 0.4f);
@@ -85,12 +74,8 @@ public static class CharacterScenes
 		GameObject touch = Obj("TouchDetector", go.transform, new Vector3(0f, 0f, -0.8f));
 		Box(touch, new Vector3(1f, 1.6f, 0.2f));
 		Add<CharacterCaptorTouchDetector>(touch);
-		CharacterCaptorSpot spot = ScriptableObject.CreateInstance<CharacterCaptorSpot>();
-		spot.characterAge = age;
-		spot.characterState = state;
-		spot.characterPosition = spotPosition;
 		return Add<CharacterCaptor>(go, c => {
-			c.characterSpots = new[] { spot };
+			c.characterSpots = new[] { Spot(age, state, spotPosition) };
 			c.transformParentWhenCaptured = seat;
 			c.deltaOnReleasing = new Vector3(0f, 0f, -1f);
 		});
@@ -126,17 +111,6 @@ public static class CharacterScenes
 		return dock;
 	}
 
-	/// <summary>The dock button of a character: View and TouchDetector children under the dock's characters group.</summary>
-	public static CharacterSelectionButton DockButton(CharacterSelectionDock dock, CharacterProperty character, bool free = true)
-	{
-		GameObject go = Obj(character.name + "Button", dock.charactersGroup);
-		Obj("View", go.transform);
-		GameObject touch = Obj("TouchDetector", go.transform, new Vector3(0f, 0f, -0.8f));
-		Box(touch, new Vector3(0.6f, 0.8f, 0.1f));
-		Add<CharacterSelectionButtonTouchDetector>(touch, t => t.dock = dock);
-		return Add<CharacterSelectionButton>(go, b => { b.originalCharacter = character; b.isIncludedInFreeVersion = free; });
-	}
-
 	/// <summary>The intro's scene on top of the small room: the classroom starts the game, the garden is the plaza.</summary>
 	public static IntroScene BuildIntro()
 	{
@@ -147,14 +121,14 @@ public static class CharacterScenes
 		LocationController busStop = BuildLocation("BusStop", 4, new Vector3(40f, 0f, 0f));
 		LocationController hall = BuildLocation("Hall", 5, new Vector3(0f, 0f, 40f));
 		LocationController cafe = BuildLocation("Cafe", 6, new Vector3(20f, 0f, 40f));
-		Transform plaza = r.second.transform.Find("Interactables");
+		Transform plaza = Items(r.second);
 		for (int i = 0; i < 5; i++) {
 			s.male[i] = Character("Boy" + i, plaza, new Vector3(i - 2f, 0f, 12f), r.second, CharacterAge.Teen, CharacterGender.Male);
 			s.female[i] = Character("Girl" + i, plaza, new Vector3(i - 2f, 0f, 14f), r.second);
 			DockButton(dock, s.male[i]);
 			DockButton(dock, s.female[i]);
 		}
-		Transform classroom = r.first.transform.Find("Interactables");
+		Transform classroom = Items(r);
 		s.teacher = Character("Teacher", classroom, new Vector3(3f, 0f, 13f), r.first, CharacterAge.Adult, CharacterGender.Male);
 		s.librarian = Character("Librarian", classroom, new Vector3(-3f, 0f, 13f), r.first, CharacterAge.Adult);
 		Vector3 seat = new Vector3(0f, 0.3f, 0f);
@@ -162,7 +136,7 @@ public static class CharacterScenes
 		GameObject go = Obj("Introduction");
 		s.intro = Add<Introduction>(go, i => {
 			i.cameraTransform = cam;
-			i.fountainParticles = Add<ParticleSystem>(Obj("Fountain", go.transform), f => f.playOnAwake = false);
+			i.fountainParticles = Particles("Fountain", go.transform);
 			i.sunBeam = Obj("SunBeam", go.transform).transform;
 			i.classFacade = Obj("Facade", r.first.transform).transform;
 			i.classDoor = Obj("Door", r.first.transform).transform;
@@ -189,26 +163,4 @@ public static class CharacterScenes
 		Object.FindObjectOfType<GameUIManager>().Introduction = s.intro;
 		return s;
 	}
-
-	/// <summary>True if the clip is playing on one of the SoundKit's sources.</summary>
-	public static bool Playing(AudioClip clip)
-	{
-		foreach (AudioSource source in GameManager.instance.soundKit.GetComponents<AudioSource>())
-			if (source.isPlaying && source.clip == clip) return true;
-		return false;
-	}
-
-	/// <summary>Presses at `from`, moves the finger to `to` and holds it there for a moment (the item catches up).</summary>
-	public static void Hold(Vector2 from, Vector2 to, int steps = 20)
-	{
-		Engine.PointerDown(from);
-		for (int i = 1; i <= steps; i++)
-			Engine.PointerMove(Vector2.Lerp(from, to, (float)i / steps));
-		// A held finger trembles: the item, which trails the finger, keeps looking for receivers.
-		for (int i = 0; i < 10; i++)
-			Engine.PointerMove(to + new Vector2(0f, i % 2));
-	}
-
-	/// <summary>Where to hold the finger so the dragged item's centre lies over `target` (Interactable lifts it by 6% of the screen).</summary>
-	public static Vector2 Over(Component target) => ScreenOf(target.transform) - new Vector2(0f, Screen.height * 0.06f);
 }

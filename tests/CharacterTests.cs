@@ -5,6 +5,7 @@ using Xunit;
 using Example;
 using static CharacterScenes;
 using static Example.SceneBuilder;
+using static TestScenes;
 
 public class CharacterTests : GameTest
 {
@@ -36,7 +37,7 @@ public class CharacterTests : GameTest
 		CharacterCaptor chair = null;
 		Interactable cookie = null;
 		var (p, room) = RoomWith(r => {
-			Transform items = r.first.transform.Find("Interactables");
+			Transform items = Items(r);
 			girl = Character("Girl", items, new Vector3(-3f, 0f, 13f), r.first);
 			chair = Captor("Chair", items, new Vector3(-1f, 0f, 14f), CharacterAge.Teen, CharacterState.Seated, new Vector3(0f, 0.3f, 0f));
 			cookie = BuildItem("Cookie", items, new Vector3(-0.5f, 1.8f, 10f), true);
@@ -81,7 +82,7 @@ public class CharacterTests : GameTest
 	public void CharacterLiesOnTheBedAndIsDraggedOutAgain()
 	{
 		CharacterCaptor bed = null;
-		var (p, room) = RoomWith(r => bed = Captor("Bed", r.first.transform.Find("Interactables"), new Vector3(1f, 0f, 14f),
+		var (p, room) = RoomWith(r => bed = Captor("Bed", Items(r), new Vector3(1f, 0f, 14f),
 			CharacterAge.Teen, CharacterState.LyingDown, new Vector3(0f, 0.5f, 0f)));
 		CharacterProperty teen = room.character;
 
@@ -114,7 +115,7 @@ public class CharacterTests : GameTest
 		CharacterProperty girl = null;
 		WearableProperty flower = null;
 		var (p, room) = RoomWith(r => {
-			Transform items = r.first.transform.Find("Interactables");
+			Transform items = Items(r);
 			girl = Character("Girl", items, new Vector3(-3f, 0f, 13f), r.first);
 			flower = Wearable("Flower", items, new Vector3(0.8f, 1.8f, 10f));
 		});
@@ -153,7 +154,7 @@ public class CharacterTests : GameTest
 		CharacterSelectionButton boyButton = null, girlButton = null, paidButton = null, teenButton = null;
 		var (p, room) = RoomWith(r => {
 			CharacterSelectionDock d = r.controller.characterSelectionDock;
-			Transform garden = r.second.transform.Find("Interactables");
+			Transform garden = Items(r.second);
 			boy = BuildCharacter("Boy", garden, new Vector3(-1f, 0f, 12f), r.second, CharacterAge.Teen, CharacterGender.Male);
 			girl = BuildCharacter("Girl", garden, new Vector3(1f, 0f, 12f), r.second);
 			paid = BuildCharacter("Paid", garden, new Vector3(3f, 0f, 12f), r.second);
@@ -206,7 +207,7 @@ public class CharacterTests : GameTest
 	{
 		var buttons = new CharacterSelectionButton[7];
 		var (p, room) = RoomWith(r => {
-			Transform garden = r.second.transform.Find("Interactables");
+			Transform garden = Items(r.second);
 			for (int i = 0; i < buttons.Length; i++)
 				buttons[i] = DockButton(r.controller.characterSelectionDock, BuildCharacter("Kid" + i, garden, new Vector3(i - 3f, 0f, 12f), r.second));
 		});

@@ -1,92 +1,33 @@
 // Scene builders for the experiments, the laboratory and the item pool (jobs 37 to 42). They stand in the first room,
 // receivers in a row at y = 4 and the items to drag in a row at y = -2, 10 units in front of the camera.
-using System.Linq;
 using UnityEngine;
 using Example;
 using static Example.SceneBuilder;
+using static TestScenes;
 
 public static class ExperimentScenes
 {
-	public static Transform Group(Room room) => room.first.transform.Find("Interactables");
-
-	/// <summary>A receiver: the reaction on a layer-13 box.</summary>
-	public static T Receiver<T>(string name, Transform parent, Vector3 pos) where T : Component
-	{
-		GameObject go = Obj(name, parent, pos, 13);
-		Box(go, new Vector3(1.6f, 1.6f, 1f));
-		return Add<T>(go);
-	}
-
-	public static Interactable Item(string name, Transform parent, Vector3 pos, InteractableType type = InteractableType.Generic)
-	{
-		Interactable item = BuildItem(name, parent, pos, false);
-		item.interactableType = type;
-		return item;
-	}
-
-	/// <summary>An item that fits storages of that type.</summary>
-	public static Interactable Storable(string name, Transform parent, Vector3 pos, StorableType type)
-	{
-		Interactable item = Item(name, parent, pos);
-		Add<StorableProperty>(item.gameObject, s => s.storableType = type);
-		return item;
-	}
-
-	/// <summary>A storage with one medium slot in front of its box, so the stored item can be dragged out again.</summary>
-	public static ReceiverStorage Storage(string name, Transform parent, Vector3 pos, StorableType type)
-	{
-		ReceiverStorage storage = Receiver<ReceiverStorage>(name, parent, pos);
-		storage.destinationMedium = Obj("Medium", storage.transform).transform;
-		Obj("Slot", storage.destinationMedium, new Vector3(0f, 0f, -1f));
-		storage.storageType = type;
-		storage.interactablesStoredOnStart = new StorableProperty[0];
-		return storage;
-	}
-
 	public static ExperimentHint Hint(string name, Transform parent) =>
 		Add<ExperimentHint>(Obj(name, parent, new Vector3(0f, 1.5f, 0f)), h => h.hintClip = new AudioClip(name, 0.5f));
 
 	/// <summary>The spot above an experiment that the player taps for a hint.</summary>
-	public static T Tap<T>(Transform parent) where T : Component
+	public static T Tap<T>(Transform parent, System.Action<T> init = null) where T : Component
 	{
 		GameObject go = Obj("Tap", parent, new Vector3(0f, 1.4f, -0.6f));
 		Box(go, new Vector3(1f, 0.6f, 0.2f));
-		return Add<T>(go);
+		return Add<T>(go, init);
 	}
-
-	public static ParticleSystem Particles(string name, Transform parent) =>
-		Add<ParticleSystem>(Obj(name, parent), p => p.playOnAwake = false);
-
-	public static bool Playing(AudioClip clip) =>
-		GameManager.instance.soundKit.GetComponents<AudioSource>().Any(s => s.clip == clip && s.isPlaying);
 
 	public static bool Shown(ExperimentHint hint) => hint.transform.localScale.x > 0.99f;
 
-	/// <summary>The player presses item, moves it to the screen point `to` and holds it there `hold` seconds.</summary>
-	public static void Hover(Component item, Vector2 to, float hold = 0.2f)
-	{
-		Vector2 from = ScreenOf(item.transform);
-		Engine.PointerDown(from);
-		for (int i = 1; i <= 10; i++) Engine.PointerMove(Vector2.Lerp(from, to, i / 10f));
-		for (float t = 0f; t < hold; t += Engine.frameDeltaTime) Engine.PointerMove(to);
-	}
-
-	public static void DragOnto(Component item, Component target, float hold = 0.2f) => DragTo(item, ScreenOf(target.transform), hold);
-
 	/// <summary>An empty spot on the floor, low in the middle of the screen.</summary>
 	public static readonly Vector2 Floor = new Vector2(640f, 150f);
-
-	public static void DragTo(Component item, Vector2 to, float hold = 0.2f)
-	{
-		Hover(item, to, hold);
-		Engine.PointerUp(to);
-	}
 
 	// ---------------------------------------------------------------- the experiments
 
 	public static (Experiment1_Volcano volcano, Interactable soda, Interactable vinegar, TapReaction tap) Volcano(Transform parent)
 	{
-		var v = Receiver<Experiment1_Volcano>("Volcano", parent, new Vector3(-3f, 4f, 10f));
+		var v = Receiver<Experiment1_Volcano>("Volcano", parent, new Vector3(-3f, 4f, 10f), 1.6f);
 		v.volcanoView = Obj("View", v.transform).transform;
 		v.sodaParticles = Particles("SodaParticles", v.transform);
 		v.vinegarParticles = Particles("VinegarParticles", v.transform);
@@ -117,8 +58,8 @@ public static class ExperimentScenes
 		var b = new Batteries();
 		ReceiverStorage[] s = new ReceiverStorage[3];
 		for (int i = 0; i < 3; i++) {
-			s[i] = Storage("Experiment" + (i + 2), parent, new Vector3(-4f + 4f * i, 4f, 10f), StorableType.LaboratoryBattery);
-			b.batteries[i] = Storable("Battery" + i, parent, new Vector3(-5f + 4f * i, -2f, 10f), StorableType.LaboratoryBattery);
+			s[i] = Storage("Experiment" + (i + 2), parent, new Vector3(-4f + 4f * i, 4f, 10f), StorableType.LaboratoryBattery, size: 1.6f);
+			Storable(b.batteries[i] = Item("Battery" + i, parent, new Vector3(-5f + 4f * i, -2f, 10f)), StorableType.LaboratoryBattery);
 			b.hints[i] = Hint("Hint", s[i].transform);
 		}
 		b.bulb = Add<Experiment2_LightBulb>(s[0].gameObject, l => l.lightBulbLight = Obj("Light", s[0].transform));
@@ -141,7 +82,7 @@ public static class ExperimentScenes
 
 	public static (Experiment5_Plant plant, Interactable seed, Interactable can, Experiment5_TapHint tap) Plant(Transform parent)
 	{
-		var p = Receiver<Experiment5_Plant>("Pot", parent, new Vector3(-2f, 4f, 10f));
+		var p = Receiver<Experiment5_Plant>("Pot", parent, new Vector3(-2f, 4f, 10f), 1.6f);
 		p.potView = Obj("PotView", p.transform).transform;
 		p.plantView = Obj("PlantView", p.transform).transform;
 		p.seedHint = Hint("SeedHint", p.transform);
@@ -153,13 +94,6 @@ public static class ExperimentScenes
 		return (p, seed, can, Tap<Experiment5_TapHint>(p.transform, t => t.plantExperiment = p));
 	}
 
-	static T Tap<T>(Transform parent, System.Action<T> init) where T : Component
-	{
-		T t = Tap<T>(parent);
-		init(t);
-		return t;
-	}
-
 	public static (Experiment6_GearEngine engine, ReceiverStorage batterySlot, ReceiverStorage gearSlot, Interactable battery, Interactable gear, Experiment6_TapHint tap) GearEngine(Transform parent)
 	{
 		var e = Add<Experiment6_GearEngine>(Obj("GearEngine", parent, new Vector3(0f, 4f, 10f)));
@@ -168,27 +102,29 @@ public static class ExperimentScenes
 		e.batteryHint = Hint("BatteryHint", e.transform);
 		e.gearHint = Hint("GearHint", e.transform);
 		Clips(e, 2f);
-		ReceiverStorage batterySlot = Storage("BatterySlot", parent, new Vector3(-3f, 4f, 10f), StorableType.LaboratoryBattery);
+		ReceiverStorage batterySlot = Storage("BatterySlot", parent, new Vector3(-3f, 4f, 10f), StorableType.LaboratoryBattery, size: 1.6f);
 		Add<Experiment6_BatteryStorageEvents>(batterySlot.gameObject, s => s.gearEngine = e);
-		ReceiverStorage gearSlot = Storage("GearSlot", parent, new Vector3(3f, 4f, 10f), StorableType.LaboratoryGear);
+		ReceiverStorage gearSlot = Storage("GearSlot", parent, new Vector3(3f, 4f, 10f), StorableType.LaboratoryGear, size: 1.6f);
 		Add<Experiment6_GearStorageEvents>(gearSlot.gameObject, s => s.gearEngine = e);
-		Interactable battery = Storable("Battery", parent, new Vector3(-4f, -2f, 10f), StorableType.LaboratoryBattery);
-		Interactable gear = Storable("Gear", parent, new Vector3(4f, -2f, 10f), StorableType.LaboratoryGear);
+		Interactable battery = Item("Battery", parent, new Vector3(-4f, -2f, 10f)), gear = Item("Gear", parent, new Vector3(4f, -2f, 10f));
+		Storable(battery, StorableType.LaboratoryBattery);
+		Storable(gear, StorableType.LaboratoryGear);
 		return (e, batterySlot, gearSlot, battery, gear, Tap<Experiment6_TapHint>(e.transform, t => t.gearEngine = e));
 	}
 
 	/// <summary>A beaker (liquid colours 0-4 in its content group, steam, a flask receiver), a flask and a burner.</summary>
 	public static (LabBeakerStorableEvents beaker, Interactable flask, ReceiverStorage burner) Laboratory(Transform parent, int flasketColor)
 	{
-		Interactable beakerItem = Storable("Beaker", parent, new Vector3(-3f, -2f, 10f), StorableType.LaboratoryBeaker);
+		Interactable beakerItem = Item("Beaker", parent, new Vector3(-3f, -2f, 10f));
+		Storable(beakerItem, StorableType.LaboratoryBeaker);
 		var beaker = Add<LabBeakerStorableEvents>(beakerItem.gameObject, b => {
 			b.steamParticles = Particles("Steam", beakerItem.transform);
 			b.contentGroup = Obj("Content", beakerItem.transform).transform;
 			for (int i = 0; i < 5; i++) Obj("Liquid" + i, b.contentGroup);
 		});
-		Receiver<LabBeakerFlasketReceiver>("FlasketReceiver", beakerItem.transform, Vector3.zero).beaker = beaker;
+		Receiver<LabBeakerFlasketReceiver>("FlasketReceiver", beakerItem.transform, Vector3.zero, 1.6f).beaker = beaker;
 		Interactable flask = Item("Flask", parent, new Vector3(1f, -2.5f, 10f), InteractableType.LabColoredFlasket);
 		Add<LabFlask>(flask.gameObject, f => f.flasketColor = flasketColor);
-		return (beaker, flask, Storage("Burner", parent, new Vector3(-3f, 4f, 10f), StorableType.LaboratoryBeaker));
+		return (beaker, flask, Storage("Burner", parent, new Vector3(-3f, 4f, 10f), StorableType.LaboratoryBeaker, size: 1.6f));
 	}
 }

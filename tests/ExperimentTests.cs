@@ -4,13 +4,14 @@ using UnityEngine;
 using Xunit;
 using Example;
 using static ExperimentScenes;
+using static TestScenes;
 
 public class ExperimentTests : GameTest
 {
 	Transform BuildInRoom()
 	{
 		var (p, room) = PlayingRoom();
-		return Group(room);
+		return Items(room);
 	}
 
 	[Fact]
@@ -29,14 +30,14 @@ public class ExperimentTests : GameTest
 		Engine.Run(2f);
 		Assert.False(Shown(v.volcano.sodaHint));
 
-		DragOnto(v.soda, v.volcano, 0.7f);
+		Drop(v.soda, ScreenOf(v.volcano), 0.7f);
 		Assert.True(Playing(v.volcano.ingredientClip));
 		Engine.Run(1.2f);
 		Assert.True(v.volcano.sodaParticles.isPlaying);
 		Assert.True(Shown(v.volcano.vinegarHint));
 		Assert.False(v.volcano.volcanoEruptionParticles.isPlaying);
 
-		DragOnto(v.vinegar, v.volcano, 0.7f);
+		Drop(v.vinegar, ScreenOf(v.volcano), 0.7f);
 		Engine.Run(1.6f);
 		Assert.True(v.volcano.volcanoEruptionParticles.isPlaying);
 		Assert.True(Playing(v.volcano.explosionClip));
@@ -55,9 +56,9 @@ public class ExperimentTests : GameTest
 		Engine.Step();
 		Assert.False(b.bulb.lightBulbLight.activeSelf);
 
-		DragOnto(b.batteries[0], b.bulb);
-		DragOnto(b.batteries[1], b.windmill);
-		DragOnto(b.batteries[2], b.shuttle);
+		Drop(b.batteries[0], ScreenOf(b.bulb));
+		Drop(b.batteries[1], ScreenOf(b.windmill));
+		Drop(b.batteries[2], ScreenOf(b.shuttle));
 		Engine.Run(0.5f);
 		Assert.True(b.bulb.lightBulbLight.activeSelf);
 		Quaternion helix = b.windmill.windmillHelix.localRotation;
@@ -70,8 +71,8 @@ public class ExperimentTests : GameTest
 		Assert.True(Playing(b.shuttle.onShuttleLaunched));
 
 		// Taking the batteries out switches the light off and stops the windmill.
-		DragTo(b.batteries[0], Floor);
-		DragTo(b.batteries[1], Floor);
+		Drop(b.batteries[0], Floor);
+		Drop(b.batteries[1], Floor);
 		Engine.Run(0.2f);
 		Assert.False(b.bulb.lightBulbLight.activeSelf);
 		Assert.False(Playing(b.windmill.windmillClip));
@@ -96,7 +97,7 @@ public class ExperimentTests : GameTest
 		Engine.Run(2f);
 		Assert.All(b.hints, h => Assert.False(Shown(h)));
 
-		for (int i = 0; i < 3; i++) DragOnto(b.batteries[i], b.taps[i].transform.parent);
+		for (int i = 0; i < 3; i++) Drop(b.batteries[i], ScreenOf(b.taps[i].transform.parent));
 		Engine.Run(5f);
 		foreach (Component tap in b.taps) Engine.Tap(ScreenOf(tap));
 		Engine.Run(0.3f);
@@ -118,7 +119,7 @@ public class ExperimentTests : GameTest
 		Engine.Run(0.3f);
 		Assert.True(Shown(p.plant.seedHint));
 
-		DragOnto(p.seed, p.plant);
+		Drop(p.seed, ScreenOf(p.plant));
 		Engine.Run(1.6f);
 		Assert.Same(p.plant.transform, p.seed.transform.parent);
 		Assert.True(Vector3.Distance(p.plant.transform.position, p.seed.transform.position) < 0.01f);
@@ -126,7 +127,7 @@ public class ExperimentTests : GameTest
 		Assert.Equal(0.2f, p.plant.plantView.localScale.x, 2);
 		Assert.True(Shown(p.plant.wateringCanHint));
 
-		Hover(p.can, ScreenOf(p.plant), 1f);
+		Hold(ScreenOf(p.can), ScreenOf(p.plant), 1f);
 		Assert.Equal(45f, p.can.view.transform.localEulerAngles.z, 1);
 		Assert.Equal(1f, p.plant.plantView.localScale.x, 2);
 		Assert.True(Playing(p.plant.onPlantGrowClip));
@@ -149,14 +150,14 @@ public class ExperimentTests : GameTest
 		Assert.True(Shown(g.engine.batteryHint));
 		Engine.Run(2f);
 
-		DragOnto(g.battery, g.batterySlot);
+		Drop(g.battery, ScreenOf(g.batterySlot));
 		Engine.Run(0.3f);
 		Assert.True(Shown(g.engine.gearHint));
 		Quaternion engineGear = g.engine.engineGear.localRotation;
 		Engine.Step(5);
 		Assert.Equal(engineGear, g.engine.engineGear.localRotation);
 
-		DragOnto(g.gear, g.gearSlot);
+		Drop(g.gear, ScreenOf(g.gearSlot));
 		Engine.Run(0.3f);
 		Quaternion emptyGear = g.engine.emptyGear.localRotation;
 		Engine.Step(5);
@@ -164,7 +165,7 @@ public class ExperimentTests : GameTest
 		Assert.True(Quaternion.Angle(emptyGear, g.engine.emptyGear.localRotation) > 3f);
 		Assert.True(GameManager.instance.soundKit.GetComponents<AudioSource>().Single(s => s.clip == g.engine.experimentAudioClip).loop);
 
-		DragTo(g.gear, Floor);
+		Drop(g.gear, Floor);
 		Engine.Step();
 		Assert.False(Playing(g.engine.experimentAudioClip));
 		Assert.True(Quaternion.Angle(Quaternion.Euler(0f, -180f, -30f), g.engine.emptyGear.localRotation) < 0.1f);
@@ -179,16 +180,16 @@ public class ExperimentTests : GameTest
 		Engine.Build(() => lab = Laboratory(group, 3));
 		Engine.Step();
 
-		DragOnto(lab.flask, lab.beaker, 0.3f);
+		Drop(lab.flask, ScreenOf(lab.beaker), 0.3f, 0f);
 		Assert.True(Playing(SceneSound.instance.OnLiquidRefill));
 		bool[] liquids = Enumerable.Range(0, 5).Select(i => lab.beaker.contentGroup.GetChild(i).gameObject.activeSelf).ToArray();
 		Assert.Equal(new[] { false, false, false, true, false }, liquids);
 		Assert.Equal(new Color(1.0f, 0.33f, 0.74f), lab.beaker.steamParticles.main.startColor);
 
-		DragOnto(lab.beaker, lab.burner);
+		Drop(lab.beaker, ScreenOf(lab.burner));
 		Engine.Run(0.3f);
 		Assert.True(lab.beaker.steamParticles.isPlaying);
-		DragTo(lab.beaker, Floor);
+		Drop(lab.beaker, Floor);
 		Assert.False(lab.beaker.steamParticles.isPlaying);
 		Assert.Empty(errors);
 	}
@@ -220,7 +221,7 @@ public class ExperimentTests : GameTest
 	public void ThrownAwayItemGoesBackToThePoolAndIsDraggedOutOfIt()
 	{
 		var (p, room) = PlayingRoom();
-		Transform group = Group(room), pool = null;
+		Transform group = Items(room), pool = null;
 		Interactable cup = null;
 		GameObject source = null;
 		Engine.Build(() => {
@@ -232,13 +233,13 @@ public class ExperimentTests : GameTest
 			SceneBuilder.Add<SetParentOnDisposeEvent>(cup.gameObject, s => s.parent = pool);
 		});
 		Engine.Step();
-		DragOnto(cup, room.trashBin, 0.5f);
+		Drop(cup, ScreenOf(room.trashBin), 0.5f);
 		Engine.Run(1.5f);
 		Assert.False(cup.gameObject.activeSelf);
 		Assert.Same(pool, cup.transform.parent);
 
 		Vector2 to = new Vector2(640f, 300f);
-		Hover(source.transform, to, 0.3f);
+		Hold(ScreenOf(source.transform), to, 0.3f);
 		Assert.True(cup.gameObject.activeSelf);
 		Assert.Same(group, cup.transform.parent);
 		Assert.True(cup.isDragging);

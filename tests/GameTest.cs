@@ -27,18 +27,5 @@ public abstract class GameTest : IDisposable
 		Application.logMessageReceived -= OnLog;
 	}
 
-	// The persistent objects and the small room, loaded as the game loads them, in Playing state.
-	protected (Persistent p, Room room) PlayingRoom()
-	{
-		Persistent p = null;
-		Room room = null;
-		Engine.Build(() => p = SceneBuilder.BuildPersistent());
-		Engine.Build(() => room = SceneBuilder.BuildRoom());
-		Engine.Step();
-		p.gameManager.SetGameState(GameState.Playing);
-		Engine.Run(0.5f);
-		return (p, room);
-	}
-
 	protected static Vector2 ScreenOf(Component c) => SceneBuilder.ScreenOf(c.transform);
 }

@@ -1,37 +1,18 @@
 // Scene pieces for the item tests: items, receivers, storages, a character that wears, eats and drinks, and finger moves.
-using System;
 using System.Linq;
 using UnityEngine;
 using Example;
 using static Example.SceneBuilder;
+using static TestScenes;
 
 public static class ItemScenes
 {
-	public static Transform Group(Room room) => room.first.transform.Find("Interactables");
-
-	public static Interactable Item(Room room, string name, Vector3 pos, bool disposable = false, InteractableType type = InteractableType.Generic)
-	{
-		Interactable i = BuildItem(name, Group(room), pos, disposable);
-		i.interactableType = type;
-		return i;
-	}
-
-	public static T Add<T>(Component c, Action<T> init = null) where T : Component => SceneBuilder.Add(c.gameObject, init);
-
 	public static Transform Child(Component c, string name, string path = "View") => Obj(name, c.transform.Find(path)).transform;
-
-	/// <summary>A receiver: a layer-13 box carrying the reaction.</summary>
-	public static T Receiver<T>(Transform parent, Vector3 pos, float size = 1f, Action<T> init = null) where T : ReceiverReaction
-	{
-		GameObject go = Obj(typeof(T).Name, parent, pos, 13);
-		Box(go, Vector3.one * size);
-		return SceneBuilder.Add(go, init);
-	}
 
 	/// <summary>A thin storage with two slots in front of it per size group; with a touch detector items come out from the storage.</summary>
 	public static ReceiverStorage Storage(Room room, Vector3 pos, bool touchDetector, params StorableSize[] sizes)
 	{
-		GameObject go = Obj("Storage", Group(room), pos, 13);
+		GameObject go = Obj("Storage", Items(room), pos, 13);
 		Box(go, new Vector3(1.2f, 1.2f, 0.2f));
 		ReceiverStorage s = SceneBuilder.Add<ReceiverStorage>(go, r => r.interactablesStoredOnStart = new StorableProperty[0]);
 		foreach (StorableSize size in sizes) {
@@ -50,7 +31,7 @@ public static class ItemScenes
 	/// <summary>Clothes with a top part, and a skirt when they dress the whole body.</summary>
 	public static OutfitProperty Outfit(Room room, string name, Vector3 pos, CharacterBodyPart part)
 	{
-		Interactable i = Item(room, name, pos, false, InteractableType.Clothes);
+		Interactable i = Item(name, Items(room), pos, InteractableType.Clothes);
 		Transform parts = Obj("Parts", i.transform).transform;
 		return Add<OutfitProperty>(i, o => {
 			o.bodyPart = part;
@@ -63,13 +44,10 @@ public static class ItemScenes
 	public static WearableProperty Wearable(Interactable i, CharacterBodyPart part, bool hideHair = false) =>
 		Add<WearableProperty>(i, w => { w.allowedBodyPart = new[] { part }; w.hideHairOnWearing = hideHair; });
 
-	public static StorableProperty Storable(Interactable i, StorableSize size, StorableType type = StorableType.Both, bool exclusive = false) =>
-		Add<StorableProperty>(i, s => { s.size = size; s.storableType = type; s.exclusive = exclusive; });
-
 	/// <summary>A cup holding water, with its full/empty views and a clip when it runs dry.</summary>
 	public static DrinkableProperty Cup(Room room, Vector3 pos, float amount)
 	{
-		Interactable cup = Item(room, "Cup", pos);
+		Interactable cup = Item("Cup", Items(room), pos);
 		Transform content = Child(cup, "Content");
 		Add<DrinkablePropertyContent>(cup, c => c.drinkContents = new[] { new DrinkContent { contentObject = Obj("Water", content).gameObject, contentType = DrinkType.Water } });
 		Add<SwitchViewOnDrinkDepleted>(cup, v => { v.viewOnDrinkFull = Child(cup, "Full").gameObject; v.viewOnDrinkDepleted = Child(cup, "Empty").gameObject; });
@@ -83,7 +61,7 @@ public static class ItemScenes
 	/// </summary>
 	public static CharacterProperty Character(Room room, Vector3 pos)
 	{
-		CharacterProperty c = BuildCharacter("Kid", Group(room), pos, room.first);
+		CharacterProperty c = BuildCharacter("Kid", Items(room), pos, room.first);
 		Transform view = c.transform.Find("View");
 		Transform Bone(string name, float x, float y, string clothes = null)
 		{
@@ -109,60 +87,20 @@ public static class ItemScenes
 		Add<CharacterAppearance>(c, a => a.skinGroups = new Transform[0]);
 		Add<CharacterOutfit>(c, o => { o.startingOutfit = new OutfitProperty[0]; o.startingWearables = new WearableProperty[0]; });
 		Add<CharacterFlaskHairColor>(c);
-		Part(view, CharacterBodyPart.Face, new Vector3(0f, 1.4f, -0.3f));
-		Part(view, CharacterBodyPart.Head, new Vector3(0f, 2f, 0f));
-		Part(view, CharacterBodyPart.RightArm, new Vector3(-1f, 0.9f, 0f));
-		Part(view, CharacterBodyPart.WholeBody, new Vector3(0f, 0.5f, 0f));
+		Limb(view, CharacterBodyPart.Face, new Vector3(0f, 1.4f, -0.3f), 0.3f);
+		Limb(view, CharacterBodyPart.Head, new Vector3(0f, 2f, 0f), 0.3f);
+		Limb(view, CharacterBodyPart.RightArm, new Vector3(-1f, 0.9f, 0f), 0.3f);
+		Limb(view, CharacterBodyPart.WholeBody, new Vector3(0f, 0.5f, 0f), 0.3f);
 		GameObject head = c.touchDetectors[1].gameObject;
 		head.transform.localPosition = new Vector3(0f, 2f, -0.5f);
 		SceneBuilder.Add<CharacterExtremityTouchDetector>(head, d => d.detectorBodyPart = CharacterBodyPart.Head);
 		return c;
 	}
 
-	static void Part(Transform view, CharacterBodyPart part, Vector3 pos)
-	{
-		GameObject go = Obj(part + "Receiver", view, pos, 13);
-		Box(go, Vector3.one * 0.3f);
-		SceneBuilder.Add<CharacterExtremityReceiver>(go, r => r.receiverBodyPart = part);
-	}
-
 	public static Transform PartOf(CharacterProperty c, CharacterBodyPart part) => c.transform.Find("View/" + part + "Receiver");
 
 	public static GameObject HairShown(CharacterProperty c) =>
 		c.containerHair.GetChild(c.appearance.hairNum).GetChild(c.appearance.hairColorNum).Find("HideWithHat").gameObject;
-
-	// ---------------------------------------------------------------- the finger
-
-	/// <summary>Where the finger goes for the held item to sit over c (the item rides 6% of the screen above the finger).</summary>
-	public static Vector2 Over(Component c) => ScreenOf(c.transform) - new Vector2(0f, Screen.height * 0.06f);
-
-	/// <summary>Press at from, move to `to` in 20 frames and hold the finger there for `hold` seconds.</summary>
-	public static void Hold(Vector2 from, Vector2 to, float hold = 0.5f)
-	{
-		Engine.PointerDown(from);
-		Move(from, to, hold);
-	}
-
-	/// <summary>
-	/// Move the pressed finger from `from` to `to` in 20 frames, let it tremble there for 10 frames as a finger does
-	/// (receivers are looked for on moves only) while the item catches up, then hold it still for `hold` seconds.
-	/// </summary>
-	public static void Move(Vector2 from, Vector2 to, float hold = 0.5f)
-	{
-		for (int i = 1; i <= 30; i++) Engine.PointerMove(Vector2.Lerp(from, to, i / 20f) + new Vector2(i > 20 ? i % 2 : 0, 0f));
-		Engine.Run(hold);
-	}
-
-	public static void Drop(Component item, Vector2 to, float hold = 0.5f)
-	{
-		Hold(ScreenOf(item.transform), to, hold);
-		Engine.PointerUp(to);
-		Engine.Run(0.6f);
-	}
-
-	/// <summary>How many of the SoundKit's sources play that clip.</summary>
-	public static int Plays(AudioClip clip) =>
-		GameManager.instance.soundKit.GetComponents<AudioSource>().Count(s => s.clip == clip && s.isPlaying);
 
 	public static bool AnyActive(GameObject pool) => Enumerable.Range(0, pool.transform.childCount).Any(i => pool.transform.GetChild(i).gameObject.activeSelf);
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 using Xunit;
 using Example;
 using static ItemScenes;
+using static TestScenes;
 
 public class ItemTests : GameTest
 {
@@ -12,11 +13,8 @@ public class ItemTests : GameTest
 		var (p, room) = PlayingRoom();
 		Transform lid = room.trashBin.binCover;
 
-		Engine.PointerDown(ScreenOf(room.paper));
 		Vector2 to = ScreenOf(room.trashBin);
-		for (int i = 1; i <= 20; i++)
-			Engine.PointerMove(Vector2.Lerp(ScreenOf(room.paper), to, i / 20f));
-		Engine.Run(0.5f);
+		Hold(ScreenOf(room.paper), to);
 		Assert.True(Quaternion.Angle(lid.localRotation, Quaternion.Euler(room.trashBin.binCoverRotationOpened)) < 1f);
 
 		Engine.PointerUp(to);
@@ -36,7 +34,7 @@ public class ItemTests : GameTest
 		ParticleSystem sparkles = null;
 		Transform wiggle = null, bob = null;
 		Engine.Build(() => {
-			toy = Item(room, "Toy", new Vector3(-1f, 3.5f, 10f));
+			toy = Item("Toy", Items(room), new Vector3(-1f, 3.5f, 10f));
 			wiggle = Child(toy, "Wiggle");
 			bob = Child(toy, "Bob");
 			sparkles = Add<ParticleSystem>(Child(toy, "Sparkles"));
@@ -79,7 +77,7 @@ public class ItemTests : GameTest
 			kid = Character(room, new Vector3(-2f, 0f, 11f));
 			shadow = SceneBuilder.Obj("Shadow", kid.transform);
 			Add<CharacterShadowController>(kid, s => s.shadowTransform = shadow);
-			SceneBuilder.Box(SceneBuilder.Obj("Floor", Group(room), new Vector3(-2f, -1f, 11f), 14), new Vector3(10f, 0.6f, 40f));
+			SceneBuilder.Box(SceneBuilder.Obj("Floor", Items(room), new Vector3(-2f, -1f, 11f), 14), new Vector3(10f, 0.6f, 40f));
 		});
 		Engine.Step(2);
 
@@ -101,10 +99,10 @@ public class ItemTests : GameTest
 		Interactable can = null, cup = null;
 		Transform pool = null;
 		Engine.Build(() => {
-			can = Item(room, "Can", new Vector3(-1f, 3.5f, 10f), true);
+			can = Item("Can", Items(room), new Vector3(-1f, 3.5f, 10f), disposable: true);
 			Add<RespawnAfterDisposed>(can);
-			pool = SceneBuilder.Obj("Pool", Group(room), new Vector3(0f, -5f, 10f)).transform;
-			cup = Item(room, "PaperCup", new Vector3(1f, 3.5f, 10f), true);
+			pool = SceneBuilder.Obj("Pool", Items(room), new Vector3(0f, -5f, 10f)).transform;
+			cup = Item("PaperCup", Items(room), new Vector3(1f, 3.5f, 10f), disposable: true);
 			Add<SetParentOnDisposeEvent>(cup, s => s.parent = pool);
 		});
 		Engine.Step();
@@ -129,7 +127,7 @@ public class ItemTests : GameTest
 	{
 		var (p, room) = PlayingRoom();
 		Interactable can = null;
-		Engine.Build(() => can = Item(room, "Can", new Vector3(-1f, 3.5f, 10f), true));
+		Engine.Build(() => can = Item("Can", Items(room), new Vector3(-1f, 3.5f, 10f), disposable: true));
 		Engine.Step();
 
 		Vector2 bin = Over(room.trashBin);
@@ -153,15 +151,15 @@ public class ItemTests : GameTest
 		ToiletPaperDispenser dispenser = null;
 		ToiletDisposableReceiver toilet = null;
 		Engine.Build(() => {
-			roll = Item(room, "Roll", new Vector3(-1f, 3.5f, 10f), true, InteractableType.ToiletPaper);
-			GameObject d = SceneBuilder.Obj("Dispenser", Group(room), new Vector3(-3f, 3.5f, 10f));
+			roll = Item("Roll", Items(room), new Vector3(-1f, 3.5f, 10f), InteractableType.ToiletPaper, true);
+			GameObject d = SceneBuilder.Obj("Dispenser", Items(room), new Vector3(-3f, 3.5f, 10f));
 			SceneBuilder.Box(d, Vector3.one * 0.5f);
 			dispenser = SceneBuilder.Add<ToiletPaperDispenser>(d, t => {
 				t.paperGroup = SceneBuilder.Obj("PaperGroup", d.transform).transform;
 				t.paperRollView = SceneBuilder.Obj("RollView", d.transform).gameObject;
 			});
 			dispenser.paperRollView.SetActive(false);
-			toilet = Receiver<ToiletDisposableReceiver>(Group(room), new Vector3(1.5f, 3.5f, 10f), 1f, r => r.paperDispenser = dispenser);
+			toilet = Receiver<ToiletDisposableReceiver>("Toilet", Items(room), new Vector3(1.5f, 3.5f, 10f), 1f, r => r.paperDispenser = dispenser);
 		});
 		Engine.Step();
 
@@ -173,7 +171,7 @@ public class ItemTests : GameTest
 		Hold(ScreenOf(dispenser), new Vector2(600f, 200f));
 		Assert.True(roll.gameObject.activeSelf);
 		Assert.True(roll.isDragging);
-		Assert.Same(Group(room), roll.transform.parent);
+		Assert.Same(Items(room), roll.transform.parent);
 		Assert.False(dispenser.paperRollView.activeSelf);
 		Engine.PointerUp(new Vector2(600f, 200f));
 		Assert.Empty(errors);
@@ -188,10 +186,10 @@ public class ItemTests : GameTest
 		GameObject stored = null, loose = null;
 		Engine.Build(() => {
 			box = Storage(room, new Vector3(1.5f, 3.5f, 10f), false, StorableSize.Small);
-			car = Item(room, "Car", new Vector3(1.25f, 3.5f, 9.6f));
-			box.interactablesStoredOnStart = new[] { Storable(car, StorableSize.Small) };
-			ball = Item(room, "ToyBall", new Vector3(-1f, 3.5f, 10f));
-			Storable(ball, StorableSize.Small);
+			car = Item("Car", Items(room), new Vector3(1.25f, 3.5f, 9.6f));
+			box.interactablesStoredOnStart = new[] { Storable(car, size: StorableSize.Small) };
+			ball = Item("ToyBall", Items(room), new Vector3(-1f, 3.5f, 10f));
+			Storable(ball, size: StorableSize.Small);
 			stored = Child(ball, "Stored").gameObject;
 			loose = Child(ball, "Loose").gameObject;
 			Add<SwitchViewOnStorableEvent>(ball, v => { v.viewOnStored = stored; v.viewOnReleased = loose; });
@@ -224,11 +222,11 @@ public class ItemTests : GameTest
 		Interactable book = null, chisel = null, hammer = null;
 		Engine.Build(() => {
 			box = Storage(room, new Vector3(1.5f, 3.5f, 10f), false, StorableSize.Small, StorableSize.Medium);
-			Interactable car = Item(room, "Car", new Vector3(1.25f, 3.5f, 9.6f));
-			box.interactablesStoredOnStart = new[] { Storable(car, StorableSize.Small) };
-			Storable(book = Item(room, "Book", new Vector3(-1f, 3.5f, 10f)), StorableSize.Medium);
-			Storable(chisel = Item(room, "Chisel", new Vector3(0f, 3.5f, 10f)), StorableSize.Small, StorableType.WoodTool, true);
-			Storable(hammer = Item(room, "Hammer", new Vector3(-2f, 3.5f, 10f)), StorableSize.Small, StorableType.WoodTool);
+			Interactable car = Item("Car", Items(room), new Vector3(1.25f, 3.5f, 9.6f));
+			box.interactablesStoredOnStart = new[] { Storable(car, size: StorableSize.Small) };
+			Storable(book = Item("Book", Items(room), new Vector3(-1f, 3.5f, 10f)), size: StorableSize.Medium);
+			Storable(chisel = Item("Chisel", Items(room), new Vector3(0f, 3.5f, 10f)), StorableType.WoodTool, StorableSize.Small, true);
+			Storable(hammer = Item("Hammer", Items(room), new Vector3(-2f, 3.5f, 10f)), StorableType.WoodTool, StorableSize.Small);
 		});
 		Engine.Step();
 
@@ -239,7 +237,7 @@ public class ItemTests : GameTest
 		Drop(hammer, Over(box));
 		Assert.True(hammer.storable.isStored);
 		Assert.Same(box.transform.Find("SmallGroup/Slot1"), hammer.transform.parent);
-		Assert.Same(Group(room), book.transform.parent);
+		Assert.Same(Items(room), book.transform.parent);
 		Assert.Empty(errors);
 	}
 
@@ -251,8 +249,8 @@ public class ItemTests : GameTest
 		Interactable lamp = null;
 		Engine.Build(() => {
 			box = Storage(room, new Vector3(1.5f, 3.5f, 10f), true, StorableSize.Small, StorableSize.Medium);
-			lamp = Item(room, "Lamp", new Vector3(1.25f, 3.5f, 9.6f));
-			box.interactablesStoredOnStart = new[] { Storable(lamp, StorableSize.Medium) };
+			lamp = Item("Lamp", Items(room), new Vector3(1.25f, 3.5f, 9.6f));
+			box.interactablesStoredOnStart = new[] { Storable(lamp, size: StorableSize.Medium) };
 		});
 		Engine.Step();
 		Assert.True(lamp.storable.isStored);
@@ -274,7 +272,7 @@ public class ItemTests : GameTest
 		Interactable cookie = null;
 		Engine.Build(() => {
 			kid = Character(room, new Vector3(-2f, 0f, 11f));
-			cookie = Item(room, "Cookie", new Vector3(-1f, 3.5f, 10f), true);
+			cookie = Item("Cookie", Items(room), new Vector3(-1f, 3.5f, 10f), disposable: true);
 			Add<EdibleProperty>(cookie, e => e.supportedAges = new[] { CharacterAge.Teen });
 		});
 		Engine.Step(2);
@@ -302,7 +300,7 @@ public class ItemTests : GameTest
 		Engine.Build(() => {
 			kid = Character(room, new Vector3(-2f, 0f, 11f));
 			cup = Cup(room, new Vector3(-1f, 3.5f, 10f), 100f);
-			tap = Receiver<StaticDrinkDispenser>(Group(room), new Vector3(1.5f, 3.5f, 10f), 1f, d => d.dispenserDrinkType = DrinkType.Water);
+			tap = Receiver<StaticDrinkDispenser>("Tap", Items(room), new Vector3(1.5f, 3.5f, 10f), 1f, d => d.dispenserDrinkType = DrinkType.Water);
 		});
 		Engine.Step(2);
 		var views = cup.GetComponent<SwitchViewOnDrinkDepleted>();
@@ -335,8 +333,8 @@ public class ItemTests : GameTest
 		Interactable jug = null;
 		Engine.Build(() => {
 			cup = Cup(room, new Vector3(1.5f, 3.5f, 10f), 20f);
-			Receiver<DrinkablePropertyReceiver>(cup.transform, Vector3.zero);
-			jug = Item(room, "Jug", new Vector3(-1f, 3.5f, 10f));
+			Receiver<DrinkablePropertyReceiver>("CupReceiver", cup.transform, Vector3.zero, 1f);
+			jug = Item("Jug", Items(room), new Vector3(-1f, 3.5f, 10f));
 			Add<DrinkDispenser>(jug, d => { d.dispenserDrinkType = DrinkType.Water; d.servingRotation = new Vector3(0f, 0f, 60f); });
 		});
 		Engine.Step();
@@ -364,12 +362,12 @@ public class ItemTests : GameTest
 		GameObject worn = null;
 		Engine.Build(() => {
 			kid = Character(room, new Vector3(-2f, 0f, 11f));
-			Wearable(hat = Item(room, "Hat", new Vector3(-1f, 3.5f, 10f)), CharacterBodyPart.Head, true);
+			Wearable(hat = Item("Hat", Items(room), new Vector3(-1f, 3.5f, 10f)), CharacterBodyPart.Head, true);
 			Add<HideHairOnWeared>(hat);
-			Wearable(glove = Item(room, "Glove", new Vector3(0f, 3.5f, 10f)), CharacterBodyPart.RightArm);
+			Wearable(glove = Item("Glove", Items(room), new Vector3(0f, 3.5f, 10f)), CharacterBodyPart.RightArm);
 			worn = Child(glove, "Worn").gameObject;
 			Add<SwitchViewOnWearableEvent>(glove, v => { v.viewOnWearing = worn; v.viewOnReleased = Child(glove, "Loose").gameObject; });
-			Wearable(glasses = Item(room, "Glasses", new Vector3(1f, 3.5f, 10f)), CharacterBodyPart.Face);
+			Wearable(glasses = Item("Glasses", Items(room), new Vector3(1f, 3.5f, 10f)), CharacterBodyPart.Face);
 		});
 		Engine.Step(2);
 		Assert.True(HairShown(kid).activeSelf);
@@ -387,7 +385,7 @@ public class ItemTests : GameTest
 
 		Hold(ScreenOf(kid.touchDetectors[1]), new Vector2(300f, 600f));
 		Assert.True(hat.isDragging);
-		Assert.Same(Group(room), hat.transform.parent);
+		Assert.Same(Items(room), hat.transform.parent);
 		Assert.Null(kid.headInteractable);
 		Assert.True(HairShown(kid).activeSelf);
 		Engine.PointerUp(new Vector2(300f, 600f));
@@ -422,7 +420,7 @@ public class ItemTests : GameTest
 		Drop(shirt, body);
 		Assert.Same(kid.containerBody, shirt.bodyUp.parent);
 		Assert.True(dress.gameObject.activeSelf);
-		Assert.Same(Group(room), dress.transform.parent);
+		Assert.Same(Items(room), dress.transform.parent);
 		Assert.Same(dress.outfitPartsGroup, dress.bodyUp.parent);
 		Assert.Same(dress.outfitPartsGroup, dress.pelvis.parent);
 		Assert.True(defaultShorts.activeSelf);
@@ -438,9 +436,9 @@ public class ItemTests : GameTest
 		Interactable brush = null, flask = null, spray = null;
 		Engine.Build(() => {
 			kid = Character(room, new Vector3(-2f, 0f, 11f));
-			Add<HairBrushCharacterInteraction>(brush = Item(room, "Brush", new Vector3(-1f, 3.5f, 10f)));
-			Add<LabFlask>(flask = Item(room, "Flask", new Vector3(0f, 3.5f, 10f)), f => f.flasketColor = 1);
-			Add<LabHairColorSpray>(spray = Item(room, "Spray", new Vector3(1f, 3.5f, 10f)));
+			Add<HairBrushCharacterInteraction>(brush = Item("Brush", Items(room), new Vector3(-1f, 3.5f, 10f)));
+			Add<LabFlask>(flask = Item("Flask", Items(room), new Vector3(0f, 3.5f, 10f)), f => f.flasketColor = 1);
+			Add<LabHairColorSpray>(spray = Item("Spray", Items(room), new Vector3(1f, 3.5f, 10f)));
 		});
 		Engine.Step(2);
 		Vector2 head = Over(PartOf(kid, CharacterBodyPart.Head));
@@ -470,7 +468,7 @@ public class ItemTests : GameTest
 		AudioClip wow = new AudioClip("wow", 2.5f);
 		Engine.Build(() => {
 			kid = Character(room, new Vector3(-2f, 0f, 11f));
-			Add<PlayClipOnCharacterDrag>(toy = Item(room, "Toy", new Vector3(-1f, 3.5f, 10f)), c => c.clipOnCharacterDrag = wow);
+			Add<PlayClipOnCharacterDrag>(toy = Item("Toy", Items(room), new Vector3(-1f, 3.5f, 10f)), c => c.clipOnCharacterDrag = wow);
 		});
 		Engine.Step(2);
 

@@ -1,55 +1,11 @@
 // Scene builders for the minigame tests (jobs 43 to 49): robot, gachapon, conveyor, bus, kitchen, tool room, class board.
-using System.Linq;
 using UnityEngine;
 using Example;
 using static Example.SceneBuilder;
+using static TestScenes;
 
 public static class MinigameScenes
 {
-	public static Transform Items(Room room) => room.first.transform.Find("Interactables");
-
-	public static Interactable Item(string name, Transform parent, Vector3 pos, InteractableType type = InteractableType.Generic, bool disposable = false)
-	{
-		Interactable item = BuildItem(name, parent, pos, disposable);
-		item.interactableType = type;
-		return item;
-	}
-
-	public static StorableProperty Storable(Interactable item, StorableType type) => Add<StorableProperty>(item.gameObject, s => s.storableType = type);
-
-	/// <summary>A receiver: a layer-13 box with the reaction on it.</summary>
-	public static T Receiver<T>(string name, Transform parent, Vector3 pos, float size = 1.2f) where T : Component
-	{
-		GameObject go = Obj(name, parent, pos, 13);
-		Box(go, Vector3.one * size);
-		return Add<T>(go);
-	}
-
-	/// <summary>A storage with medium slots in front of its box.</summary>
-	public static ReceiverStorage Storage(string name, Transform parent, Vector3 pos, StorableType type, int slots = 1)
-	{
-		ReceiverStorage storage = Receiver<ReceiverStorage>(name, parent, pos, 1f);
-		storage.storageType = type;
-		storage.destinationMedium = Obj("Medium", storage.transform).transform;
-		for (int i = 0; i < slots; i++) Obj("Slot" + i, storage.destinationMedium, new Vector3(0.6f * i, 0f, -0.7f));
-		return storage;
-	}
-
-	/// <summary>Presses at a world point, moves the finger in 20 frames so the held item ends over `to`, waits `hold` seconds, then drops.</summary>
-	public static Vector2 Drag(Vector3 from, Vector3 to, float hold = 0.5f, bool drop = true)
-	{
-		Vector2 a = ScreenPoint(from), b = ScreenPoint(to) - new Vector2(0f, Screen.height * 0.06f);
-		Engine.PointerDown(a);
-		for (int i = 1; i <= 20; i++) Engine.PointerMove(Vector2.Lerp(a, b, i / 20f));
-		Engine.Run(hold);
-		if (drop) { Engine.PointerUp(b); Engine.Run(0.3f); }
-		return b;
-	}
-
-	static Vector2 ScreenPoint(Vector3 world) => Camera.main.WorldToScreenPoint(world);
-
-	public static bool Playing(AudioClip clip) => GameManager.instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip == clip);
-
 	public static AI_Robot Robot(Transform parent, Vector3 pos, float wall)
 	{
 		GameObject area = Obj("RobotArea", parent, pos);
@@ -114,15 +70,6 @@ public static class MinigameScenes
 		return bus;
 	}
 
-	/// <summary>The character's button in the dock.</summary>
-	public static CharacterSelectionButton DockButton(CharacterProperty character)
-	{
-		GameObject b = Obj(character.name + "Button", SceneLocationController.instance.characterSelectionDock.charactersGroup);
-		Obj("View", b.transform);
-		Box(Obj("TouchDetector", b.transform, 8), Vector3.one * 0.5f);
-		return Add<CharacterSelectionButton>(b, s => { s.originalCharacter = character; s.isIncludedInFreeVersion = true; });
-	}
-
 	static Transform Vessel(Interactable item) => Obj("Vessel", item.transform.Find("View")).transform;
 
 	public static OilVinegarTouchEvent Bottle(Transform parent, Vector3 pos)
@@ -136,7 +83,7 @@ public static class MinigameScenes
 		Interactable item = Item("SaltShaker", parent, pos);
 		return Add<SaltPepperTouchEvent>(item.gameObject, s => {
 			s.vesselView = Vessel(item);
-			s.particles = Add<ParticleSystem>(Obj("Salt", s.vesselView), ps => ps.playOnAwake = false);
+			s.particles = Particles("Salt", s.vesselView);
 		});
 	}
 
@@ -146,7 +93,7 @@ public static class MinigameScenes
 		d.dispenserDrinkType = DrinkType.Orange;
 		SqueezerDispenser s = Add<SqueezerDispenser>(d.gameObject, q => {
 			q.squeezerView = Obj("View", d.transform).transform;
-			q.juiceParticles = Add<ParticleSystem>(Obj("Juice", d.transform), ps => ps.playOnAwake = false);
+			q.juiceParticles = Particles("Juice", d.transform);
 		});
 		Clips(s);
 		return s;
@@ -204,10 +151,7 @@ public static class MinigameScenes
 		GameObject touch = Obj("CaptorTouchDetector", captor.transform, 8);
 		Box(touch, Vector3.one * 0.5f);
 		Add<CharacterCaptorTouchDetector>(touch);
-		CharacterCaptorSpot spot = ScriptableObject.CreateInstance<CharacterCaptorSpot>();
-		spot.characterAge = CharacterAge.Teen;
-		spot.characterPosition = new Vector3(0f, -0.8f, -0.8f);
-		captor.characterSpots = new[] { spot };
+		captor.characterSpots = new[] { Spot(CharacterAge.Teen, CharacterState.Idle, new Vector3(0f, -0.8f, -0.8f)) };
 		captor.transformParentWhenCaptured = captor.transform;
 		var s = Add<ColumnStorageEvents>(storage.gameObject, e => {
 			e.artCamera = cam;

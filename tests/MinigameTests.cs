@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using Example;
 using static MinigameScenes;
+using static TestScenes;
 
 public class MinigameTests : GameTest
 {
@@ -57,7 +58,7 @@ public class MinigameTests : GameTest
 		Engine.Run(6f);
 		Assert.Equal(1, machine.plushInteractableGroup.childCount);
 
-		Drag(plush.transform.position, machine.transform.position);
+		Drop(plush, Over(machine));
 		Assert.False(plush.gameObject.activeSelf);
 		Assert.Same(machine.plushInteractableGroup, plush.transform.parent);
 		Assert.Same(machine.plushViewGroup, view.parent);
@@ -77,7 +78,7 @@ public class MinigameTests : GameTest
 		});
 		Engine.Step();
 
-		Drag(food.transform.position, room.trashBin.transform.position);
+		Drop(food, Over(room.trashBin));
 		Assert.False(food.gameObject.activeSelf);
 		Assert.Same(food.conveyorController.foodStock, food.transform.parent);
 		Assert.Equal(Vector3.zero, food.transform.localPosition);
@@ -90,7 +91,7 @@ public class MinigameTests : GameTest
 		var (p, room) = PlayingRoom();
 		SchoolBus bus = null;
 		CharacterSelectionButton button = null;
-		Engine.Build(() => { bus = Bus(new Vector3(40f, 0f, 0f)); button = DockButton(room.character); });
+		Engine.Build(() => { bus = Bus(new Vector3(40f, 0f, 0f)); button = DockButton(room.controller.characterSelectionDock, room.character); });
 		Engine.Run(1f);
 		Assert.InRange(bus.transform.position.magnitude, 39.9f, 40.1f);
 		Assert.True(bus.transform.position.z < -10f, "the bus does not drive around");
@@ -128,7 +129,8 @@ public class MinigameTests : GameTest
 		Engine.Step();
 		Assert.False(oil.particles.activeSelf);
 
-		Vector2 at = Drag(oil.transform.position, oil.transform.position + Vector3.down, 0.3f, false);
+		Vector2 at = Over(oil.transform.position + Vector3.down);
+		Hold(ScreenOf(oil), at, 0.3f);
 		Assert.Equal(45f, oil.vesselView.localEulerAngles.z, 1);
 		Assert.True(oil.particles.activeSelf);
 		Engine.PointerUp(at);
@@ -136,7 +138,8 @@ public class MinigameTests : GameTest
 		Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 30f, 0f), oil.vesselView.localRotation) < 0.1f);
 		Assert.False(oil.particles.activeSelf);
 
-		at = Drag(salt.transform.position, salt.transform.position + Vector3.down, 0.2f, false);
+		at = Over(salt.transform.position + Vector3.down);
+		Hold(ScreenOf(salt), at, 0.2f);
 		int bounces = 0;
 		bool up = false;
 		for (int i = 0; i < 100; i++) {
@@ -162,7 +165,8 @@ public class MinigameTests : GameTest
 		Engine.Build(() => { squeezer = Squeezer(Items(room), new Vector3(-3f, 3f, 10f)); cup = Cup(Items(room), new Vector3(-3f, -1.5f, 10f)); });
 		Engine.Step();
 
-		Vector2 at = Drag(cup.transform.position, squeezer.transform.position, 0.6f, false);
+		Vector2 at = Over(squeezer);
+		Hold(ScreenOf(cup), at, 0.6f);
 		Assert.Equal(100f, cup.drinkAmount);
 		Assert.NotEqual(Vector3.one, squeezer.squeezerView.localScale);
 		Assert.True(Playing(squeezer.juiceMachineClip));
@@ -188,7 +192,7 @@ public class MinigameTests : GameTest
 		Interactable toy = board.woodToyPool.GetChild(0).GetComponent<Interactable>();
 		Assert.False(toy.gameObject.activeSelf);
 
-		Drag(saw.transform.position, board.transform.position, 1.5f);
+		Drop(saw, Over(board), 1.5f, 0.3f);
 		Assert.True(toy.gameObject.activeSelf);
 		Assert.Same(room.first.interactablesGroup, toy.transform.parent);
 		Assert.Equal(new Vector3(-3f, 3f, 10f), toy.transform.position);
@@ -215,7 +219,7 @@ public class MinigameTests : GameTest
 		Interactable toy = board.woodToyPool.GetChild(0).GetComponent<Interactable>();
 		Assert.Same(bench, plank.storable.receiverStorage);
 
-		Drag(saw.transform.position, board.transform.position, 1.5f);
+		Drop(saw, Over(board), 1.5f, 0.3f);
 		Assert.Same(bench, toy.storable.receiverStorage);
 		Assert.Equal(1, bench.numInteractablesStored);
 		Assert.False(plank.gameObject.activeSelf);
@@ -237,7 +241,7 @@ public class MinigameTests : GameTest
 		Engine.Step();
 
 		foreach (BoardToolReceiver plank in planks) {
-			Drag(plank.transform.position, box.transform.position);
+			Drop(plank, Over(box));
 			Assert.False(plank.gameObject.activeSelf);
 			Assert.False(plank.transform.parent.Find("View").gameObject.activeSelf);
 		}
@@ -245,7 +249,7 @@ public class MinigameTests : GameTest
 		Assert.True(box.plankView.activeSelf);
 
 		for (int i = 0; i < 2; i++) {
-			Drag(planks[i].transform.position, new Vector3(2f * i - 3f, -1.5f, 10f));
+			Drop(planks[i], Over(new Vector3(2f * i - 3f, -1.5f, 10f)));
 			Assert.True(planks[i].gameObject.activeSelf);
 			Assert.True(planks[i].transform.parent.Find("View").gameObject.activeSelf);
 			Assert.Equal(i == 0, box.plankView.activeSelf);
@@ -265,7 +269,7 @@ public class MinigameTests : GameTest
 		});
 		Engine.Step();
 
-		Drag(brush.transform.position, painting.transform.position, 1.5f);
+		Drop(brush, Over(painting), 1.5f);
 		Texture2D shot = Assert.IsType<Texture2D>(painting.renterer.sharedMaterial.mainTexture);
 		Assert.Equal(200, shot.width);
 		Assert.Null(painting.artCamera.targetTexture);
@@ -286,16 +290,16 @@ public class MinigameTests : GameTest
 		Engine.Step();
 		Collider storageCollider = column.captor.storageCollider, captorCollider = column.storage.characterCaptorCollider;
 
-		Drag(vase.transform.position, column.storage.transform.position);
+		Drop(vase, Over(column.storage));
 		Assert.True(vase.storable.isStored);
 		Assert.Equal(column.storage.artCameraPosition, column.storage.artCamera.localPosition);
 		Assert.False(captorCollider.enabled);
 
-		Drag(vase.transform.position, new Vector3(1f, 3.5f, 10f));
+		Drop(vase, Over(new Vector3(1f, 3.5f, 10f)));
 		Assert.False(vase.storable.isStored);
 		Assert.True(captorCollider.enabled);
 
-		Drag(room.character.transform.position, column.captor.transform.position);
+		Drop(room.character, Over(column.captor));
 		Assert.Same(column.captor.transform, room.character.transform.parent);
 		Assert.Equal(column.captor.artCameraPositionTeen, column.captor.artCamera.localPosition);
 		Assert.False(storageCollider.enabled);
@@ -318,11 +322,11 @@ public class MinigameTests : GameTest
 		int first = shown();
 		Assert.InRange(first, 1, 2);
 
-		Drag(chalk.transform.position, board.transform.position, 1f);
+		Drop(chalk, Over(board), 1f, 0.1f);
 		Assert.Equal(first % 2 + 1, shown());
 		Assert.True(Playing(SceneSound.instance.OnSuccess));
 
-		Drag(eraser.transform.position, board.transform.position, 1f);
+		Drop(eraser, Over(board), 1f);
 		Assert.Equal(0, shown());
 		Assert.Single(board.boards, b => b.activeSelf);
 		Assert.Empty(errors);

@@ -5,22 +5,12 @@ using System.Reflection;
 using UnityEngine;
 using Example;
 using static Example.SceneBuilder;
+using static TestScenes;
 
 public static class RoomScenes
 {
 	// The persistent objects and the small room (plus what extra builds into the room's scene), in Playing with the ambiance on.
-	public static (Persistent p, Room room) Play(Action<Room> extra = null)
-	{
-		Persistent p = null;
-		Room room = null;
-		Engine.Build(() => p = BuildPersistent());
-		Engine.Build(() => { room = BuildRoom(); extra?.Invoke(room); });
-		Engine.Step();
-		p.gameManager.SetGameState(GameState.Playing);
-		StartAmbiance();
-		Engine.Run(0.5f);
-		return (p, room);
-	}
+	public static (Persistent p, Room room) Play(Action<Room> extra = null) => PlayingRoom(extra, true);
 
 	// A tappable prop: an object with a box collider and the component T.
 	public static T Prop<T>(string name, Transform parent, Vector3 localPosition, Action<T> init = null) where T : Component
@@ -46,22 +36,8 @@ public static class RoomScenes
 		Clips(target);
 	}
 
-	// Whether the game's SoundKit is playing clip now.
-	public static bool Playing(AudioClip clip) =>
-		GameManager.instance.soundKit.GetComponents<AudioSource>().Any(s => s.clip == clip && s.isPlaying);
-
 	public static AudioSource SourceOf(AudioClip clip) =>
 		GameManager.instance.soundKit.GetComponents<AudioSource>().LastOrDefault(s => s.clip == clip);
-
-	// Presses at from, drags to `to` over 20 frames, holds there half a second and settles (release is up to the caller).
-	public static void DragAndHold(Vector2 from, Vector2 to)
-	{
-		Engine.PointerDown(from);
-		for (int i = 1; i <= 20; i++)
-			Engine.PointerMove(Vector2.Lerp(from, to, i / 20f));
-		Engine.Run(0.5f);
-		Engine.PointerMove(to);
-	}
 
 	// A location named name (the name picks the room-state selector) with its state component T filled with parts,
 	// reached from the first location by an arrow at arrowAt.
@@ -73,8 +49,6 @@ public static class RoomScenes
 		BuildLocationChangeButton("To" + name, r.first.transform, arrowAt, l);
 		return state;
 	}
-
-	public static Transform Interactables(LocationController location) => location.transform.Find("Interactables");
 }
 
 public class Restroom
@@ -115,13 +89,10 @@ public static class RestroomScene
 		GameObject seatTouch = Obj("SeatTouch", seat.transform);
 		Box(seatTouch, Vector3.one);
 		Add<CharacterCaptorTouchDetector>(seatTouch);
-		CharacterCaptorSpot spot = ScriptableObject.CreateInstance<CharacterCaptorSpot>();
-		spot.characterAge = CharacterAge.Teen;
-		spot.characterState = CharacterState.Seated;
-		r.seat = Add<CharacterCaptor>(seat, c => { c.characterSpots = new[] { spot }; c.transformParentWhenCaptured = seat.transform; });
+		r.seat = Add<CharacterCaptor>(seat, c => { c.characterSpots = new[] { Spot(CharacterAge.Teen, CharacterState.Seated) }; c.transformParentWhenCaptured = seat.transform; });
 		r.faucet = RoomScenes.Prop<RestroomTap>("Faucet", parent, new Vector3(6f, 5.5f, 10f), f => {
 			f.faucetView = Obj("FaucetView", f.transform).transform;
-			f.waterParticles = Add<ParticleSystem>(Obj("Water", f.transform), w => w.playOnAwake = false);
+			f.waterParticles = Particles("Water", f.transform);
 			f.puddle = puddle;
 			Clips(f);
 		});

@@ -7,6 +7,7 @@ using Xunit;
 using Example;
 using static Example.SceneBuilder;
 using static RoomScenes;
+using static TestScenes;
 
 public class RoomTests : GameTest
 {
@@ -90,7 +91,7 @@ public class RoomTests : GameTest
 	public void ToiletDoorsOpenOnTapAndACharacterOnTheSeatClosesThemUntilTheFlush()
 	{
 		Restroom wc = null;
-		var (p, room) = Play(r => wc = RestroomScene.Build(Interactables(r.first)));
+		var (p, room) = Play(r => wc = RestroomScene.Build(Items(r)));
 		Engine.Tap(ScreenOf(wc.toilet));
 		Engine.Run(0.6f);
 		Assert.True(wc.toilet.isToiletDoorOpen);
@@ -100,7 +101,7 @@ public class RoomTests : GameTest
 		Assert.False(wc.toilet.GetComponent<BoxCollider>().enabled);
 
 		Engine.Run(1.5f);
-		DragAndHold(ScreenOf(room.character), ScreenOf(wc.seat));
+		Hold(ScreenOf(room.character), ScreenOf(wc.seat));
 		Engine.PointerUp(ScreenOf(wc.seat));
 		Engine.Run(0.6f);
 		Assert.Same(wc.seat.transform, room.character.transform.parent);
@@ -120,7 +121,7 @@ public class RoomTests : GameTest
 	public void FaucetRunsWaterAndPaperPulledFromTheDispenserIsFlushedBack()
 	{
 		Restroom wc = null;
-		var (p, room) = Play(r => wc = RestroomScene.Build(Interactables(r.first)));
+		var (p, room) = Play(r => wc = RestroomScene.Build(Items(r)));
 		RestroomTap faucet = wc.faucet;
 		Engine.Tap(ScreenOf(faucet));
 		Engine.Run(0.5f);
@@ -137,8 +138,8 @@ public class RoomTests : GameTest
 		Engine.Tap(ScreenOf(wc.toilet));
 		Engine.Run(0.6f);
 		Vector2 from = ScreenOf(wc.dispenser), to = ScreenOf(wc.bowl);
-		DragAndHold(from, to);
-		Assert.Same(Interactables(room.first), wc.paper.transform.parent);
+		Hold(from, to);
+		Assert.Same(Items(room), wc.paper.transform.parent);
 		Assert.True(wc.paper.gameObject.activeSelf);
 		Assert.False(wc.dispenser.paperRollView.activeSelf);
 		Engine.PointerUp(to);
@@ -261,7 +262,7 @@ public class RoomTests : GameTest
 		ProjectorController projector = null;
 		Curtains curtains = null;
 		var (p, room) = Play(r => {
-			Transform items = Interactables(r.first);
+			Transform items = Items(r);
 			blind = Prop<ToggleBlindOnTap>("Blind", items, new Vector3(-3f, 4f, 10f), Parts);
 			Add<TapReaction>(blind.gameObject);
 			projector = Prop<ProjectorController>("Projector", items, new Vector3(3f, 5f, 10f), pc => {
@@ -313,12 +314,12 @@ public class RoomTests : GameTest
 		FeedbackActionToggleAudioClip hum = null;
 		AudioClip ding = new AudioClip("ding", 1f), dong = new AudioClip("dong", 1f);
 		var (p, room) = Play(r => {
-			GameObject go = Prop<TapReaction>("Lamp", Interactables(r.first), new Vector3(-3f, 4f, 10f)).gameObject;
+			GameObject go = Prop<TapReaction>("Lamp", Items(r), new Vector3(-3f, 4f, 10f)).gameObject;
 			view = Obj("View", go.transform).transform;
 			lid = Obj("Lid", go.transform).transform;
 			glow = Obj("Glow", go.transform);
 			drawer = Box(Obj("Drawer", go.transform), Vector3.one * 0.2f);
-			sparks = Add<ParticleSystem>(Obj("Sparks", go.transform), s => s.playOnAwake = false);
+			sparks = Particles("Sparks", go.transform);
 			Add<FeedbackActionBounce>(go, a => a.target = view);
 			Add<FeedbackActionMoveTransform>(go, a => { a.target = view; a.positionOnEnabled = Vector3.up; });
 			Add<FeedbackActionRotateTransform>(go, a => { a.target = lid; a.rotationOnEnabled = new Vector3(0f, 0f, 90f); });
@@ -358,9 +359,9 @@ public class RoomTests : GameTest
 		ClockFeedbackAction clock = null;
 		FeedbackActionRadio radio = null;
 		var (p, room) = Play(r => {
-			clock = Prop<ClockFeedbackAction>("Clock", Interactables(r.first), new Vector3(0f, 5f, 10f), Parts);
-			radio = Prop<FeedbackActionRadio>("Radio", Interactables(r.first), new Vector3(-3f, 4f, 10f), a => {
-				a.musicalNotesParticles = Add<ParticleSystem>(Obj("Notes", a.transform), n => n.playOnAwake = false);
+			clock = Prop<ClockFeedbackAction>("Clock", Items(r), new Vector3(0f, 5f, 10f), Parts);
+			radio = Prop<FeedbackActionRadio>("Radio", Items(r), new Vector3(-3f, 4f, 10f), a => {
+				a.musicalNotesParticles = Particles("Notes", a.transform);
 				Clips(a);
 			});
 			Add<TapReaction>(clock.gameObject);
@@ -388,7 +389,7 @@ public class RoomTests : GameTest
 		SlidingDoorTapReaction left = null, right = null;
 		Collider leftShelf = null, rightShelf = null;
 		var (p, room) = Play(r => {
-			GameObject cabinet = Obj("Cabinet", Interactables(r.first), new Vector3(0f, -2.5f, 10f));
+			GameObject cabinet = Obj("Cabinet", Items(r), new Vector3(0f, -2.5f, 10f));
 			SlidingDoorController controller = Add<SlidingDoorController>(cabinet);
 			SlidingDoorTapReaction Door(string name, float x) {
 				var d = Prop<SlidingDoorTapReaction>(name, cabinet.transform, new Vector3(x, 0f, 0f), t => {
@@ -430,7 +431,7 @@ public class RoomTests : GameTest
 		LocationGarbageDispatcher dispatcher = null;
 		TrashBin bin = null;
 		var (p, room) = Play(r => {
-			Transform items = Interactables(r.second);
+			Transform items = Items(r.second);
 			dispatcher = Add<LocationGarbageDispatcher>(Obj("Garbage", r.second.transform), d => {
 				d.location = r.second;
 				Obj("Spot", d.transform, new Vector3(-1f, 1f, 10f));
@@ -459,7 +460,7 @@ public class RoomTests : GameTest
 		Visit(12, false);
 		Interactable garbage = Assert.Single(Out());
 
-		DragAndHold(ScreenOf(garbage), ScreenOf(bin));
+		Hold(ScreenOf(garbage), ScreenOf(bin));
 		Engine.PointerUp(ScreenOf(bin));
 		Engine.Run(1.5f);
 		Assert.Empty(Out());

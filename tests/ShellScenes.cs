@@ -27,27 +27,6 @@ public static class ShellScenes
 		return (popup, button);
 	}
 
-	/// <summary>The persistent objects and the small room, whose teen is not in the free version, in Playing state with the ambiance on.</summary>
-	public static (Persistent p, Room room, CharacterSelectionButton paid) PaidRoom()
-	{
-		Persistent p = null;
-		Room room = null;
-		CharacterSelectionButton paid = null;
-		Engine.Build(() => p = BuildPersistent());
-		Engine.Build(() => {
-			room = BuildRoom();
-			GameObject go = Obj("TeenButton", room.controller.characterSelectionDock.charactersGroup);
-			Obj("View", go.transform);
-			Box(Obj("TouchDetector", go.transform), new Vector3(0.6f, 0.8f, 0.1f));
-			paid = Add<CharacterSelectionButton>(go, b => b.originalCharacter = room.character);
-		});
-		Engine.Step();
-		p.gameManager.SetGameState(GameState.Playing);
-		StartAmbiance();
-		Engine.Run(0.5f);
-		return (p, room, paid);
-	}
-
 	/// <summary>The lock colour and tap count the gate's instructions name ("Tap the pink lock 3 times").</summary>
 	public static (string color, int taps) Challenge(ParentalGate gate)
 	{
@@ -65,10 +44,6 @@ public static class ShellScenes
 	}
 
 	public static string WrongLock(string color) => new[] { "Pink", "Yellow", "Green" }.First(c => c != color);
-
-	/// <summary>How many of the SoundKit's sources are playing clip.</summary>
-	public static int Playing(AudioClip clip) =>
-		GameManager.instance.soundKit.GetComponents<AudioSource>().Count(s => s.isPlaying && s.clip == clip);
 
 	/// <summary>The analytics events posted under name, with their GateReason (if any).</summary>
 	public static string[] Events(string name) =>

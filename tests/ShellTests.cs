@@ -10,6 +10,7 @@ using ZenraNia;
 using Example;
 using static Example.SceneBuilder;
 using static ShellScenes;
+using static TestScenes;
 
 public class ShellTests : GameTest
 {
@@ -22,7 +23,7 @@ public class ShellTests : GameTest
 		gate.Show("Test", () => runs++);
 		Engine.Run(0.2f);
 		Assert.True(gate.gameObject.activeSelf);
-		Assert.Equal(1, Playing(p.uiController.openWindowClip));
+		Assert.Equal(1, Plays(p.uiController.openWindowClip));
 		var (color, taps) = Challenge(gate);
 		Assert.InRange(taps, 3, 4);
 		Image fill = color == "Pink" ? gate.pinkButtonProgress : color == "Yellow" ? gate.yellowButtonProgress : gate.greenButtonProgress;
@@ -49,7 +50,7 @@ public class ShellTests : GameTest
 		Engine.Run(0.2f);
 		Assert.Equal(0f, gate.pinkButtonProgress.fillAmount + gate.yellowButtonProgress.fillAmount + gate.greenButtonProgress.fillAmount);
 		gate.OnCloseButtonTap();
-		Assert.Equal(1, Playing(p.uiController.closeWindowClip));
+		Assert.Equal(1, Plays(p.uiController.closeWindowClip));
 		PassGate(gate);
 		Assert.Equal(1, runs);
 		Assert.False(gate.gameObject.activeSelf);
@@ -124,7 +125,8 @@ public class ShellTests : GameTest
 	[Fact]
 	public void PaidRoomShowsThePaywallAndOnlyAPurchaseTheStoreConfirmsUnlocksTheGame()
 	{
-		var (p, room, paid) = PaidRoom();
+		CharacterSelectionButton paid = null;
+		var (p, room) = PlayingRoom(r => paid = DockButton(r.controller.characterSelectionDock, r.character, false), true);
 		GameUIManager ui = p.gameUIManager;
 		Engine.Tap(room.controller.characterSelectionDock.slider.gameObject);
 		Engine.Run(0.6f);

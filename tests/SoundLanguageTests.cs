@@ -5,6 +5,7 @@ using Example;
 using ZenraNia;
 using static Example.SceneBuilder;
 using static RoomScenes;
+using static TestScenes;
 
 public class SoundLanguageTests : GameTest
 {
@@ -12,7 +13,7 @@ public class SoundLanguageTests : GameTest
 	public void TappingTheSpeakerMutesTheMusicAndStopsItsDanceThenBringsThemBack()
 	{
 		Speaker speaker = null;
-		var (p, room) = Play(r => speaker = Prop<Speaker>("Speaker", Interactables(r.first), new Vector3(1f, 2.5f, 10f), s => {
+		var (p, room) = Play(r => speaker = Prop<Speaker>("Speaker", Items(r), new Vector3(1f, 2.5f, 10f), s => {
 			s.speakerView = Obj("View", s.transform).transform;
 			s.particles = Add<ParticleSystem>(Obj("Notes", s.transform));
 		}));

@@ -55,8 +55,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetId<T>(this T t, object id) where T : Tween { if (t != null) t.id = id; return t; }
-
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
@@ -79,7 +77,5 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static void Kill(this Tween t, bool complete = false) { t?.DoKill(complete); }
-        public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.started;
     }
 }

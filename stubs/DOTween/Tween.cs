@@ -22,10 +22,10 @@ namespace DG.Tweening
     }
 
     // Incremental is accepted and played as Restart.
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Ignore, Full3D, TopDown2D }
 
     public abstract class Tween
     {

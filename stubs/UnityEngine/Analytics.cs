@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2, TooManyItems = 3, SizeLimitReached = 4, TooManyRequests = 5, InvalidData = 6, UnsupportedPlatform = 7 }
+    public enum AnalyticsResult { Ok = 0 }
 
     public class AnalyticsEvent
     {
@@ -28,8 +28,6 @@ namespace UnityEngine.Analytics
         public static readonly List<AnalyticsTransaction> transactions = new List<AnalyticsTransaction>();
 
         internal static void Clear() { events.Clear(); transactions.Clear(); }
-
-        public static AnalyticsResult CustomEvent(string customEventName) => CustomEvent(customEventName, new Dictionary<string, object>());
 
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {

@@ -31,12 +31,9 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) { triggers.Add(id); triggerLog.Add(NameOf(id)); }
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => triggers.Remove(id);
         public bool IsTriggerSet(string name) => triggers.Contains(StringToHash(name));
-        public bool IsTriggerSet(int id) => triggers.Contains(id);
 
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => bools[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => bools.TryGetValue(id, out bool v) && v;
@@ -44,21 +41,14 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        public int shortNameHash { get; set; }
     }
 
     public sealed class AnimationEvent
     {
-        public string stringParameter = "";
-        public float floatParameter;
-        public int intParameter;
-        public Object objectReferenceParameter;
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }

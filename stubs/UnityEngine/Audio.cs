@@ -42,17 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public float time
-        {
-            get
-            {
-                if (!isPlaying || m_Clip.length <= 0f) return 0f;
-                double e = Elapsed;
-                return (float)(loop ? e % m_Clip.length : Math.Min(e, m_Clip.length));
-            }
-            set { m_Start = Engine.time - value; }
-        }
-
         public void Play()
         {
             if (m_Clip == null || !isActiveAndEnabled) return;

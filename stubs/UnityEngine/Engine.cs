@@ -216,8 +216,6 @@ namespace UnityEngine
             go.sceneData.roots.Add(go);
         }
 
-        internal static List<GameObject> RootList(Transform t) => t.root.m_GameObject.sceneData.roots;
-
         internal static void Reparent(Transform t, Transform p)
         {
             SceneData scene = t.root.m_GameObject.sceneData;
@@ -373,8 +371,6 @@ namespace UnityEngine
             return best;
         }
 
-        internal static bool HasMessage(Object target, string name, int argCount = 0) => FindMessage(target.GetType(), name, argCount) != null;
-
         internal static void SendMessage(Object target, string name, params object[] args)
         {
             MethodInfo m = FindMessage(target.GetType(), name, args.Length);
@@ -455,13 +451,9 @@ namespace UnityEngine
     {
         public static float time => (float)(Engine.inFixed ? Engine.fixedTime : Engine.time);
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime : Engine.deltaTime;
-        public static float unscaledTime => (float)Engine.unscaledTime;
         public static float unscaledDeltaTime => Engine.unscaledDeltaTime;
-        public static float fixedTime => (float)Engine.fixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = Math.Max(0f, value); }
         public static float timeSinceLevelLoad => (float)(Engine.time - Engine.levelLoadTime);
-        public static int frameCount => Engine.frameCount;
-        public static float realtimeSinceStartup => (float)Engine.unscaledTime;
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : Behaviour
     {
-        public static EventSystem current { get; set; }
     }
 
     public abstract class BaseRaycaster : Behaviour { }
@@ -22,24 +21,18 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() => used = true;
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject { get; set; }
         public Vector3 worldPosition;
-        public Vector3 worldNormal;
         public float distance;
         public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public Vector2 position { get; set; }
@@ -51,9 +44,6 @@ namespace UnityEngine.EventSystems
         public GameObject rawPointerPress { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public InputButton button { get; set; }
-        public int pointerId { get; set; }
-        public int clickCount { get; set; } = 1;
     }
 
     public static class ExecuteEvents
@@ -83,13 +73,6 @@ namespace UnityEngine.EventSystems
                 catch (System.Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
-        }
-
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
-        {
-            GameObject h = GetEventHandler<T>(root);
-            if (h != null) Execute(h, eventData, callbackFunction);
-            return h;
         }
 
         public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;

@@ -23,10 +23,7 @@ namespace UnityEngine
         bool bundleRequest;
 
         public string url { get; }
-        public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : 0f;
         public string error => m_Done ? m_Error : null;
-        public byte[] bytes => m_Done && m_Error == null ? m_Bytes : new byte[0];
         public string text => m_Done && m_Error == null && m_Bytes != null ? (m_Text ?? (m_Text = System.Text.Encoding.UTF8.GetString(m_Bytes))) : "";
         public AssetBundle assetBundle => m_Done && m_Error == null ? m_Bundle : null;
         bool IAsyncWait.asyncDone => m_Done;
@@ -106,7 +103,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
 
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
@@ -127,7 +123,6 @@ namespace UnityEngine
     {
         internal Object m_Asset;
         public Object asset => m_Asset;
-        public Object[] allAssets => m_Asset != null ? new[] { m_Asset } : new Object[0];
     }
 
     public static class Caching

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool destroyPending;
         static int s_NextId;
         internal readonly int id = ++s_NextId;
-        public int GetInstanceID() => id;
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
             return ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object exists) => IsAlive(exists);
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && !IsAlive(this));
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -63,7 +61,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -79,7 +76,6 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
         public Transform transform => m_Transform;
-        public Scene scene => new Scene(transform.root.gameObject.sceneData);
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy
         {
@@ -91,7 +87,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -203,18 +198,13 @@ namespace UnityEngine
         public Transform transform => m_GameObject?.m_Transform;
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string tag) => m_GameObject.tag == tag;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
 
         // Engine hooks for built-in components (particles, audio, physics).
         internal virtual bool engineEnabled => true;
@@ -257,7 +247,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
-        public void StopAllCoroutines() => Coroutines.StopAll(this);
     }
 
     public class ScriptableObject : Object

@@ -68,20 +68,10 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_Shared, m_Instance;
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial
         {
             get => m_Shared ?? (m_Shared = new Material(Shader.Find("Standard")) { name = "Default-Material" });
             set { m_Shared = value; m_Instance = null; }
-        }
-        public Material material
-        {
-            get
-            {
-                if (m_Instance == null) { m_Instance = new Material(sharedMaterial); m_Instance.name = sharedMaterial.name + " (Instance)"; m_Shared = m_Instance; }
-                return m_Instance;
-            }
-            set { m_Shared = m_Instance = value; }
         }
     }
 
@@ -89,7 +79,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
     }
 
@@ -102,15 +91,9 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Shader shader { get; set; }
-        public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
         public Texture mainTexture { get; set; }
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name;
-            foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
-        }
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
     }
@@ -121,7 +104,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture2D : Texture
     {

@@ -9,10 +9,7 @@ namespace UnityEngine
     {
         internal bool m_Done;
         internal float m_Progress;
-        public bool isDone => m_Done;
-        public float progress => m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         bool IAsyncWait.asyncDone => m_Done;
         internal void Complete()
@@ -43,12 +40,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
         public int buildIndex => data != null ? data.buildIndex : -1;
-        public bool isLoaded => data != null && data.isLoaded;
-        public int rootCount => data != null ? data.roots.Count : 0;
-        public bool IsValid() => data != null;
-        public GameObject[] GetRootGameObjects() => data != null ? data.roots.ToArray() : new GameObject[0];
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object o) => o is Scene s && s.data == data;
         public override int GetHashCode() => data != null ? data.GetHashCode() : 0;
     }
@@ -76,16 +67,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(Engine.loadedScenes[index]);
         }
 
-        public static Scene GetActiveScene() => new Scene(Engine.DefaultScene());
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (SceneData s in Engine.loadedScenes) if (s.name == name) return new Scene(s);
-            return new Scene(null);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             SceneData reg = Engine.registeredScenes.Find(s => s.name == sceneName);
@@ -101,11 +82,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) =>
             UnloadScene(Engine.loadedScenes.Find(s => s.buildIndex == sceneBuildIndex), "build index: " + sceneBuildIndex);
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) =>
-            UnloadScene(Engine.loadedScenes.Find(s => s.name == sceneName), sceneName);
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadScene(scene.data != null && scene.data.isLoaded ? scene.data : null, scene.name);
 
         static AsyncOperation UnloadScene(SceneData s, string what)
         {

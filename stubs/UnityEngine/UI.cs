@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         float m_Alpha = 1f;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 

@@ -408,13 +408,21 @@ namespace UnityEngine
             pointer = ped;
         }
 
-        static void MoveTo(Vector2 p)
+        // The pressed pointer, moved to p.
+        static PointerEventData PointerAt(Vector2 p)
         {
             PointerEventData ped = pointer;
-            if (ped == null) return;
+            if (ped == null) return null;
             ped.delta = p - ped.position;
             ped.position = p;
             ped.pointerCurrentRaycast = PointerRaycast(p);
+            return ped;
+        }
+
+        static void MoveTo(Vector2 p)
+        {
+            PointerEventData ped = PointerAt(p);
+            if (ped == null) return;
             if (ped.pointerDrag == null) return;
             if (!ped.dragging)
             {
@@ -426,11 +434,8 @@ namespace UnityEngine
 
         static void ReleaseAt(Vector2 p)
         {
-            PointerEventData ped = pointer;
+            PointerEventData ped = PointerAt(p);
             if (ped == null) return;
-            ped.delta = p - ped.position;
-            ped.position = p;
-            ped.pointerCurrentRaycast = PointerRaycast(p);
             if (ped.dragging)
             {
                 if (ped.pointerDrag != null) ExecuteEvents.Execute(ped.pointerDrag, ped, ExecuteEvents.endDragHandler);

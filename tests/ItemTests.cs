@@ -68,6 +68,25 @@ public class ItemTests : GameTest
 	}
 
 	[Fact]
+	public void TouchSoundThatEndedWhileHeldDoesNotCutTheDropClip()
+	{
+		var (p, room) = PlayingRoom();
+		Interactable toy = null;
+		AudioClip squeak = new AudioClip("squeak", 0.1f);
+		Engine.Build(() => {
+			toy = Item("Toy", Items(room), new Vector3(-1f, 3.5f, 10f));
+			Add<PlaySoundOnTouchEvent>(toy, s => s.clip = squeak);
+		});
+		Engine.Step();
+
+		Hold(ScreenOf(toy), new Vector2(500f, 300f), 0.1f);   // the squeak ends while the toy is held
+		Assert.False(Playing(squeak));
+		Engine.PointerUp(new Vector2(500f, 300f));
+		Assert.True(Playing(p.sceneSound.OnDrop));
+		Assert.Empty(errors);
+	}
+
+	[Fact]
 	public void PickedUpCharacterLosesItsShadowUntilItStandsOnTheFloorAgain()
 	{
 		var (p, room) = PlayingRoom();

@@ -69,12 +69,6 @@ namespace ZenraNia
 
         AudioSource GetFreeAudioSource()
         {
-            for (int i = 0; i < audioSources.Count; i++)
-            {
-                if (!audioSources[i].isPlaying && !audioSources[i].loop && !audioSourcesGivenThisFrame.Contains(audioSources[i]))
-                    return audioSources[i];
-            }
-
             AudioSource audioSource = gameObject.AddComponent<AudioSource>();
             audioSources.Add(audioSource);
             return audioSource;
@@ -104,6 +98,18 @@ namespace ZenraNia
 
         void Update()
         {
+            // A finished source is destroyed, never handed out again: a caller still holding it finds it null
+            for (int i = audioSources.Count - 1; i >= 0; i--)
+            {
+                AudioSource audioSource = audioSources[i];
+                if (audioSource.isPlaying || audioSource.loop || audioSourcesGivenThisFrame.Contains(audioSource))
+                    continue;
+
+                audioSources.RemoveAt(i);
+                audioSourceChannels.Remove(audioSource);
+                Destroy(audioSource);
+            }
+
             audioSourcesGivenThisFrame.Clear();
         }
     }

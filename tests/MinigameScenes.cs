@@ -66,6 +66,7 @@ public static class MinigameScenes
 			b.car2 = Obj("Car2").transform;
 			b.BusDoor = Obj("BusDoor", root.transform, new Vector3(-1.473f, 0f, -0.75f)).transform;
 		});
+		Receiver<SchoolBusCharacterReceiver>("CharacterReceiver", root.transform, Vector3.zero, 3f, r => r.schoolBus = bus);
 		Clips(bus);
 		return bus;
 	}

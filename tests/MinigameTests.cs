@@ -102,8 +102,9 @@ public class MinigameTests : GameTest
 		Assert.Equal(-1.75f, bus.BusDoor.localPosition.x, 2);
 		Assert.True(Playing(bus.busBrakeClip));
 
-		bus.OnCharacterDropOnBus(room.character);
-		Engine.Run(1.5f);
+		p.cameraPivot.position = new Vector3(-11.33f, -1.5f, -50f);   // the bus stop's view
+		room.character.transform.position = new Vector3(-13f, -0.8f, -42f);
+		Drop(room.character, Over(bus), 0.5f, 1.5f);
 		Assert.Same(button.view, room.character.transform.parent);
 		Assert.False(button.gameObject.activeSelf);
 		Assert.True(Playing(bus.busDriveAwayClip));

@@ -18,7 +18,7 @@ static class Program
 		string bundleInfo = SceneBuilder.WriteBundleInfo(Path.Combine(Path.GetTempPath(), "sunny-stories-example"), bundleUrl);
 		SceneBuilder.RegisterMoreAppsBundle(bundleUrl, "SunnyStories", "OtherGame");
 		Room room = null;
-		Engine.RegisterScene(SceneBuilder.RoomScene, () => room = SceneBuilder.BuildRoom());
+		Engine.RegisterScene(SceneBuilder.RoomScene, () => room = SceneBuilder.BuildIntro().room);
 		Engine.Build(() => {
 			p = SceneBuilder.BuildPersistent(bundleInfo);
 			p.gameManager.firstSceneName = SceneBuilder.RoomScene;
@@ -36,15 +36,11 @@ static class Program
 			+ "), bundle loaded: " + p.gameManager.adBundleLoader.isAdBundleLoaded
 			+ (p.gameManager.adBundleLoader.isAdBundleLoaded ? ", button shows " + p.gameManager.adBundleLoader.GetMoreAppsUnitForButton().id : ""));
 
-		Play("Play (the intro cut-scene needs a scene of its own, which this example does not build)", ui.OnTapOnPlayButton, 1f);
-		if (GameManager.instance.gameState != GameState.Playing) {
-			// The intro cut-scene needs its own big scene (a test builds it); here Play again goes on to Playing.
-			Play("Play again (the intro runs in its own scene)", () => {
-				ui.OnTapOnPlayButton();
-				SceneBuilder.StartAmbiance();
-			}, 1f);
-		}
-		Say("title shown: " + ui.GameTitleGroup.activeSelf + ", menu button: " + ui.MenuButton.activeSelf);
+		Play("Play: the intro cut-scene", ui.OnTapOnPlayButton, 1f);
+		Say("title shown: " + ui.GameTitleGroup.activeSelf + ", intro bars: " + ui.GameIntroGroup.activeSelf + ", menu button: " + ui.MenuButton.activeSelf);
+		Play("The intro plays on", () => { }, 8f);
+		Say("title shown: " + ui.GameTitleGroup.activeSelf + ", menu button: " + ui.MenuButton.activeSelf + ", back button: " + ui.backLocationButton.activeSelf
+			+ ", ambiance playing: " + SceneSound.instance.ambianceSource.isPlaying);
 
 		Play("Drag the paper onto the trash bin", () =>
 			Engine.Drag(SceneBuilder.ScreenOf(room.paper.transform), SceneBuilder.ScreenOf(room.trashBin.transform), 30), 1.5f);
@@ -62,6 +58,9 @@ static class Program
 			+ " (" + room.character.stateController.characterState + "), paywall: " + ui.BuyFullVersionGroup.activeSelf + ", ambiance volume: " + SceneSound.instance.ambianceSource.volume);
 
 		Play("Home", ui.OnTapOnHomeButton, 1f);
+		Say("title shown: " + ui.GameTitleGroup.activeSelf + ", menu button: " + ui.MenuButton.activeSelf);
+
+		Play("Play again: straight on, no intro", ui.OnTapOnPlayButton, 1f);
 		Say("title shown: " + ui.GameTitleGroup.activeSelf + ", menu button: " + ui.MenuButton.activeSelf);
 	}
 

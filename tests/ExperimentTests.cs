@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Example;
+using static Example.SceneBuilder;
 using static ExperimentScenes;
 using static TestScenes;
 

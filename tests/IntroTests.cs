@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Example;
-using static CharacterScenes;
+using static Example.SceneBuilder;
 
 public class IntroTests : GameTest
 {

@@ -2,6 +2,7 @@
 using UnityEngine;
 using Xunit;
 using Example;
+using static Example.SceneBuilder;
 using static ItemScenes;
 using static TestScenes;
 

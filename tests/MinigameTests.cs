@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using Xunit;
 using Example;
+using static Example.SceneBuilder;
 using static MinigameScenes;
 using static TestScenes;
 

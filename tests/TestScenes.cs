@@ -1,8 +1,9 @@
-// Helpers shared by the tests and their scene builders: the playing room, items, receivers, storages, dock buttons, sounds, finger moves.
+// Helpers shared by the tests and their scene builders: the playing room, items, storages, sounds, finger moves.
 using System;
 using System.Linq;
 using UnityEngine;
 using Example;
+using ZenraNia;
 using static Example.SceneBuilder;
 
 public static class TestScenes
@@ -21,10 +22,13 @@ public static class TestScenes
 		return (p, room);
 	}
 
-	/// <summary>The "Interactables" group of a location, or of the room's first location.</summary>
-	public static Transform Items(LocationController location) => location.transform.Find("Interactables");
-
-	public static Transform Items(Room room) => Items(room.first);
+	/// <summary>What the intro does for the ambiance (Introduction.ShowIntroduction), for scenes without the intro.</summary>
+	public static void StartAmbiance()
+	{
+		SceneSound.instance.ambianceSource = GameManager.instance.soundKit.PlayClip(SceneSound.instance.backgroundAmbiance, SoundKitChannel.MUSIC_CHANNEL);
+		SceneSound.instance.ambianceSource.loop = true;
+		SceneSound.instance.ambianceSource.volume = 0f;
+	}
 
 	public static T Add<T>(Component c, Action<T> init = null) where T : Component => SceneBuilder.Add(c.gameObject, init);
 
@@ -38,32 +42,6 @@ public static class TestScenes
 	public static StorableProperty Storable(Interactable item, StorableType type = StorableType.Both, StorableSize size = StorableSize.Medium, bool exclusive = false) =>
 		Add<StorableProperty>(item, s => { s.storableType = type; s.size = size; s.exclusive = exclusive; });
 
-	/// <summary>A receiver: a layer-13 box carrying the reaction.</summary>
-	public static T Receiver<T>(string name, Transform parent, Vector3 pos, float size = 1.2f, Action<T> init = null) where T : Component
-	{
-		GameObject go = Obj(name, parent, pos, 13);
-		Box(go, Vector3.one * size);
-		return SceneBuilder.Add(go, init);
-	}
-
-	/// <summary>Particles that wait to be played.</summary>
-	public static ParticleSystem Particles(string name, Transform parent) =>
-		SceneBuilder.Add<ParticleSystem>(Obj(name, parent), p => p.playOnAwake = false);
-
-	/// <summary>A limb receiver of a character: a layer-13 box named after the body part.</summary>
-	public static CharacterExtremityReceiver Limb(Transform parent, CharacterBodyPart part, Vector3 pos, float size) =>
-		Receiver<CharacterExtremityReceiver>(part + "Receiver", parent, pos, size, r => r.receiverBodyPart = part);
-
-	/// <summary>A spot of a character captor: where a character of that age goes and in which state.</summary>
-	public static CharacterCaptorSpot Spot(CharacterAge age, CharacterState state, Vector3 position = default)
-	{
-		CharacterCaptorSpot spot = ScriptableObject.CreateInstance<CharacterCaptorSpot>();
-		spot.characterAge = age;
-		spot.characterState = state;
-		spot.characterPosition = position;
-		return spot;
-	}
-
 	/// <summary>A storage with medium slots just in front of its box, so a stored item can be dragged out again.</summary>
 	public static ReceiverStorage Storage(string name, Transform parent, Vector3 pos, StorableType type, int slots = 1, float size = 1f)
 	{
@@ -73,17 +51,6 @@ public static class TestScenes
 		storage.destinationMedium = Obj("Medium", storage.transform).transform;
 		for (int i = 0; i < slots; i++) Obj("Slot" + i, storage.destinationMedium, new Vector3(0.6f * i, 0f, -0.2f - size / 2f));
 		return storage;
-	}
-
-	/// <summary>The dock button of a character: View and TouchDetector children under the dock's characters group.</summary>
-	public static CharacterSelectionButton DockButton(CharacterSelectionDock dock, CharacterProperty character, bool free = true)
-	{
-		GameObject go = Obj(character.name + "Button", dock.charactersGroup);
-		Obj("View", go.transform);
-		GameObject touch = Obj("TouchDetector", go.transform, new Vector3(0f, 0f, -0.8f));
-		Box(touch, new Vector3(0.6f, 0.8f, 0.1f));
-		SceneBuilder.Add<CharacterSelectionButtonTouchDetector>(touch, t => t.dock = dock);
-		return SceneBuilder.Add<CharacterSelectionButton>(go, b => { b.originalCharacter = character; b.isIncludedInFreeVersion = free; });
 	}
 
 	/// <summary>How many of the SoundKit's sources play the clip.</summary>

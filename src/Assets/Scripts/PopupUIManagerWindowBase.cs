@@ -36,6 +36,8 @@ public class PopupUIManagerWindowBase : MonoBehaviour {
 
 	public void UnHide (float delay = 0f) {
 		gameObject.SetActive(true);
+		canvasGroup.DOKill();
+		transform.DOKill();
 		canvasGroup.alpha = 0;
 		transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
 		canvasGroup.DOFade (1, 0.1f).SetDelay(delay).SetEase(Ease.OutQuad);

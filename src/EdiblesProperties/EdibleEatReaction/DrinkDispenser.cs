@@ -76,6 +76,7 @@ public class DrinkDispenser : TouchEvent
 
         this.isDispensing = false;
         interactable.view.transform.localPosition = Vector3.zero;
+        interactable.view.transform.localRotation = Quaternion.Euler(endServingRotation);
     }
 
 

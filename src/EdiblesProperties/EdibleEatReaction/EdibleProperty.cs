@@ -9,7 +9,7 @@ public class EdibleProperty : CharacterInteraction
 
     // Overriden From CharacterInteraction
 
-    public override bool shouldCharacterLook { get => false; protected set => shouldCharacterLook = value; }
+    public override bool shouldCharacterLook { get => false; protected set => base.shouldCharacterLook = value; }
 
 
     // Overriden Methods

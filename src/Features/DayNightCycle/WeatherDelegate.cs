@@ -12,4 +12,9 @@ public class WeatherDelegate : MonoBehaviour
     {
         Singleton<WeatherManager>.instance.AddDelegate(this);
     }
+
+    public virtual void OnDisable()
+    {
+        Singleton<WeatherManager>.instance.RemoveDelegate(this);
+    }
 }

@@ -85,4 +85,9 @@ public class FeedbackActionToggleAudioClip : MonoBehaviour, IFeedbackAction
 
         isActive = activeOnStart;
     }
+
+    private void OnDestroy()
+    {
+        GameManager.instance.gameStateChanged -= OnGameStateChanged;
+    }
 }

@@ -124,7 +124,7 @@ public class Introduction : MonoBehaviour {
 
     private void Shuffle(CharacterProperty[] deckList) {
         for (int i = 0; i < deckList.Length; i++) {
-            int randomIndex = Random.Range(0, deckList.Length);
+            int randomIndex = Random.Range(i, deckList.Length);
             
             // Save the element found at randomIndex in a temp variable
             CharacterProperty temp = deckList[randomIndex];

@@ -79,7 +79,7 @@ public class SceneLocationController : Singleton<SceneLocationController> {
 		cameraTransform.DOLocalRotate( targetCamRotation, transitionDuration ).SetDelay(transitionDelay).SetEase(Ease.InOutQuad);
 
 		if (actualLocation.rotatePivotOnLocationChange) {
-			cameraPivot.DOLocalRotate (targetCamPivotRotation, transitionDuration).SetEase (Ease.InOutQuad);
+			cameraPivot.DOLocalRotate (targetCamPivotRotation, transitionDuration).SetDelay(transitionDelay).SetEase (Ease.InOutQuad);
 		}
 
 		characterSelectionDock.slider.CloseDock( false );

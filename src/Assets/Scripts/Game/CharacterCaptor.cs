@@ -150,4 +150,9 @@ public class CharacterCaptor : ReceiverReaction {
 
         GameManager.instance.gameStateChanged += OnGameStateChanged;
     }
+
+    void OnDestroy()
+    {
+        GameManager.instance.gameStateChanged -= OnGameStateChanged;
+    }
 }

@@ -535,6 +535,11 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 		GameManager.instance.gameStateChanged += OnGameStateChanged;
 	}
 
+	void OnDestroy ()
+	{
+		GameManager.instance.gameStateChanged -= OnGameStateChanged;
+	}
+
 	// Interpolate Interactable position to the destinatination pos
 	void FixedUpdate ()
 	{

@@ -74,8 +74,8 @@ public class GachaponController : MonoBehaviour, IPointerClickHandler
     {
         Vector3 newPosition = gachaponGroup.InverseTransformPoint(selectedPlush.plushView.position);
 
-        timeX = Mathf.Abs(craneBase.position.x - newPosition.x) * 0.03f;
-        timeZ = Mathf.Abs(craneBase.position.z - newPosition.z) * 0.03f;
+        timeX = Mathf.Abs(craneBase.localPosition.x - newPosition.x) * 0.03f;
+        timeZ = Mathf.Abs(craneBase.localPosition.z - newPosition.z) * 0.03f;
 
         float waitForPositionTime = timeX + timeZ + 0.6f;
 
@@ -109,7 +109,7 @@ public class GachaponController : MonoBehaviour, IPointerClickHandler
         craneTube.DOScaleY(1, 0.5f).SetEase(Ease.Linear);
 
         craneBase.DOLocalMoveZ(-0.9f, timeZ).SetDelay(0.6f).SetEase(Ease.Linear).OnStart(PlayBackwardMovementClip);
-        craneBase.DOLocalMoveX(0, timeX).SetDelay(timeX + 0.8f).SetEase(Ease.Linear).OnStart(PlayLateralMovementClip).OnComplete(ReleasePlush);
+        craneBase.DOLocalMoveX(0, timeX).SetDelay(timeZ + 0.8f).SetEase(Ease.Linear).OnStart(PlayLateralMovementClip).OnComplete(ReleasePlush);
     }
 
     void ReleasePlush()

@@ -7,10 +7,11 @@ public class StoreChildrenOnEnable : MonoBehaviour
     void OnEnable()
     {
         int childCount = transform.childCount;
+        int next = 0;
 
         for (int i = 0; i < childCount; i++)
         {
-            Interactable child = transform.GetChild(0).GetComponent<Interactable>();
+            Interactable child = transform.GetChild(next).GetComponent<Interactable>();
 
             if (storage.CheckFreeSpace(child))
             {
@@ -22,6 +23,7 @@ public class StoreChildrenOnEnable : MonoBehaviour
 
                 storage.StoreInteractable(child.storable, true);
             }
+            else next++;
         }
     }
 }

@@ -3,15 +3,17 @@ using ZenraNia;
 
 public class CharacterInteraction : InteractableProperty {
 
+    private bool characterLook = true;
+
     public virtual bool shouldCharacterLook
     {
         get
         {
-            return true;
+            return characterLook;
         }
         protected set
         {
-            this.shouldCharacterLook = value;
+            this.characterLook = value;
         }
     }
 

@@ -25,7 +25,7 @@ public class DrinkableProperty : CharacterInteraction
 	public override bool shouldCharacterLook
 	{
 		get { return false; }
-		protected set { shouldCharacterLook = value; }
+		protected set { base.shouldCharacterLook = value; }
 	}
 
 	private IDrinkPropertyEvent[] drinkEvents;

@@ -183,4 +183,9 @@ public class LocationStateSportCourt : MonoBehaviour, ILocationState
         actualState = startingState;
         ShowNewState();
     }
+
+    void OnDestroy()
+    {
+        Singleton<GameManager>.instance.gameStateChanged -= OnGameStateChanged;
+    }
 }

@@ -76,6 +76,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 
 	void IEndDragHandler.OnEndDrag(PointerEventData eventData)
 	{
+		eventData.pointerDrag = null;
 		if (touchStart < deltaY)
 		{
 			OpenDock();
@@ -95,6 +96,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 	{
 		if (!eventData.dragging)
 		{
+			isDragging = true;
 			if (dockOpened)
 			{
 				CloseDock();
@@ -105,7 +107,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 				OpenDock();
 				dragger.DOScale(new Vector3(1.2f, 0.8f, 1), 0.1f);
 			}
-			dragger.DOScale(Vector3.one, 0.5f).SetDelay(0.15f).SetEase(Ease.OutElastic);
+			dragger.DOScale(Vector3.one, 0.5f).SetDelay(0.15f).SetEase(Ease.OutElastic).OnComplete(() => { isDragging = false; });
 		}
 	}
 

@@ -44,7 +44,9 @@ public class GameTitleController : MonoBehaviour
 		StoriesImage.color = sColor;
 		StoriesTransform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
-		ButtonPlayImage.color = sColor;
+		Color pColor = ButtonPlayImage.color;
+		pColor.a = 0;
+		ButtonPlayImage.color = pColor;
 	}
 	void Update()
 	{

@@ -23,7 +23,7 @@ public class CapturePainting : MonoBehaviour
 
         RenderTexture renderTexture = new RenderTexture(resWidth, resHeight, 24);
 		artCamera.targetTexture = renderTexture;
-		screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false);
+		if (screenShot == null) screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false);
 
 		artCamera.Render();
 

@@ -9,6 +9,7 @@ public class SqueezerDispenser : MonoBehaviour, IDrinkDispenserEvent
 	public AudioClip juiceMachineClip;
 
 	private AudioSource source;
+	private Tween stopParticlesCall;
 
 	void IDrinkDispenserEvent.OnDispenseEnded()
 	{
@@ -19,12 +20,14 @@ public class SqueezerDispenser : MonoBehaviour, IDrinkDispenserEvent
 		squeezerView.localScale = new Vector3(0.8f, 1.3f, 0.8f);
 		squeezerView.DOScale(Vector3.one, 0.7f).SetEase(Ease.OutElastic);
 
+		if (stopParticlesCall != null) stopParticlesCall.Kill();
+		StopParticles();
 		source = GameManager.instance.soundKit.PlayClip(juiceMachineClip);
 		source.loop = true;
 
 		juiceParticles.Play();
 
-		DOVirtual.DelayedCall(1.0f, delegate {
+		stopParticlesCall = DOVirtual.DelayedCall(1.0f, delegate {
 			StopParticles();
 		});
 	}

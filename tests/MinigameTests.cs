@@ -176,6 +176,17 @@ public class MinigameTests : GameTest
 		Engine.Run(1.2f);
 		Assert.False(Playing(squeezer.juiceMachineClip));
 		Assert.False(squeezer.juiceParticles.isPlaying);
+
+		// started again within a second: the earlier run stops, the later one runs its full second
+		IDrinkDispenserEvent dispense = squeezer;
+		dispense.OnDispenseStarted();
+		Engine.Run(0.5f);
+		dispense.OnDispenseStarted();
+		Engine.Run(0.7f);
+		Assert.Equal(1, Plays(squeezer.juiceMachineClip));
+		Assert.True(squeezer.juiceParticles.isPlaying);
+		Engine.Run(0.5f);
+		Assert.False(Playing(squeezer.juiceMachineClip));
 		Engine.PointerUp(at);
 		Assert.Empty(errors);
 	}

@@ -154,6 +154,7 @@ public class RoomTests : GameTest
 	public void WeatherSwitchesObjectsAndSnowWhileCarsSkyAndDecorationsTurnAtTheSetTimeSpeed()
 	{
 		GameObject sunny = null, snowy = null;
+		WeatherSwitchGameObjects switcher = null;
 		ParticleSystem snow = null;
 		EnvironmentController env = null;
 		Transform fan = null;
@@ -163,7 +164,7 @@ public class RoomTests : GameTest
 			Add<WeatherManager>(world);
 			sunny = Obj("Sun", world.transform);
 			snowy = Obj("Snowman", world.transform);
-			Add<WeatherSwitchGameObjects>(world, w => w.weatherGameObjects = new[] {
+			switcher = Add<WeatherSwitchGameObjects>(world, w => w.weatherGameObjects = new[] {
 				new WeatherGameObject { weatherGameObject = sunny, maxWeatherValue = 0.3f },
 				new WeatherGameObject { weatherGameObject = snowy, minWeatherValue = 0.5f } });
 			Add<SnowParticles>(Obj("Snow", world.transform));
@@ -199,6 +200,13 @@ public class RoomTests : GameTest
 		Assert.Equal(60f, fan.localEulerAngles.y - turn, 0);
 		Assert.Equal(0.5f, Time.time - time, 2);
 		Assert.Equal(Time.time * 0.2f, sea.sharedMaterial.GetTextureOffset("_MainTex").x, 2);
+
+		// a switch that is gone hears the weather no more
+		Object.Destroy(switcher);
+		Engine.Step();
+		WeatherManager.instance.UpdateWeatherValue(0.1f);
+		Assert.False(sunny.activeSelf);
+		Assert.Equal(10f, snow.emission.rateOverTime, 2);
 		Assert.Empty(errors);
 	}
 

@@ -1,7 +1,10 @@
 using UnityEngine;
 
-public interface IWearableEvents {
+public interface ICharacterCaptorEvents {
 
-	void OnWearing(CharacterProperty character);
-	void OnReleaseFromWearing(CharacterProperty character);
+	void OnCharacterCaptured (Interactable interactable);
+	void OnCharacterReleased (Interactable interactable);
+
+	void OnDragCharacterOver (Interactable interactable);
+	void OnDragCharacterExit (Interactable interactable);
 }

@@ -1,10 +1,7 @@
 using UnityEngine;
 
-public interface ICharacterCaptorEvents {
+public interface IWearableEvents {
 
-	void OnCharacterCaptured (Interactable interactable);
-	void OnCharacterReleased (Interactable interactable);
-
-	void OnDragCharacterOver (Interactable interactable);
-	void OnDragCharacterExit (Interactable interactable);
+	void OnWearing(CharacterProperty character);
+	void OnReleaseFromWearing(CharacterProperty character);
 }

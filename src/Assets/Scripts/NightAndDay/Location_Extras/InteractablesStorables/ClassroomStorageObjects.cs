@@ -1,8 +1,15 @@
 using UnityEngine;
 
-[System.Serializable]
-public struct FullScreenAd {
-    public string appId;
-	public Sprite adSprite;
-	public string adName;
+public enum DrinkType {
+	Water,
+	Coffee,
+	Tea,
+	Orange,
+	Lemon
+}
+
+public enum DisposableType {
+	Packaging,
+	Paper,
+	Organic
 }

@@ -1,15 +1,8 @@
 using UnityEngine;
 
-public enum DrinkType {
-	Water,
-	Coffee,
-	Tea,
-	Orange,
-	Lemon
-}
-
-public enum DisposableType {
-	Packaging,
-	Paper,
-	Organic
+[System.Serializable]
+public struct FullScreenAd {
+    public string appId;
+	public Sprite adSprite;
+	public string adName;
 }

@@ -147,16 +147,16 @@ public class AdBundleLoader : MonoBehaviour
 
             if (loadedMoreAppsAssetBundle.moreAppsUnits[i].fullScreenAds.Length > 0)
             {
-                int adShow = PlayerPrefs.GetInt("FullScreenAd_" + Application.version + "_" + loadedMoreAppsAssetBundle.moreAppsUnits[i].id);
+                int adShowCount = PlayerPrefs.GetInt("FullScreenAd_" + Application.version + "_" + loadedMoreAppsAssetBundle.moreAppsUnits[i].id);
 
-                if (adShow == -1)
+                if (adShowCount == -1)
                     continue;
 
-                if (adShow > 5)
+                if (adShowCount > 5)
                     continue;
 
                 int randomAd = Random.Range(0, loadedMoreAppsAssetBundle.moreAppsUnits[i].fullScreenAds.Length);
-                PlayerPrefs.SetInt("FullScreenAd_" + Application.version + "_" + loadedMoreAppsAssetBundle.moreAppsUnits[i].id, adShow + 1);
+                PlayerPrefs.SetInt("FullScreenAd_" + Application.version + "_" + loadedMoreAppsAssetBundle.moreAppsUnits[i].id, adShowCount + 1);
                 returnAd = loadedMoreAppsAssetBundle.moreAppsUnits[i].fullScreenAds[randomAd];
                 break;
             }

@@ -137,37 +137,37 @@ public class GameUIManager : Singleton<GameUIManager> {
 		BuyFullVersionGroup.transform.localPosition = new Vector3 (0, 2000, 0);
 		BuyFullVersionGroup.transform.DOLocalMoveY (0, .5f).SetEase(Ease.OutBack).OnComplete(UIController.instance.ShowBlur).SetDelay(1.5f);
 		MenuButton.GetComponent <RectTransform>().DOAnchorPosX (-3000, 1f).SetEase (Ease.InBack);
-		int screenshootNumber = 0;
+		int screenshotNumber = 0;
 
         switch (SceneLocationController.instance.actualLocation.locationId) {
 		case 2:
-			screenshootNumber = 0;
+			screenshotNumber = 0;
 			break;
 		case 5:
-			screenshootNumber = 7;
+			screenshotNumber = 7;
 			break;
 		case 6:
-			screenshootNumber = 1;
+			screenshotNumber = 1;
 			break;
 		case 7:
-			screenshootNumber = 2;
+			screenshotNumber = 2;
 			break;
 		case 8:
-			screenshootNumber = 6;
+			screenshotNumber = 6;
 			break;
 		case 9:
-			screenshootNumber = 3;
+			screenshotNumber = 3;
 			break;
 		case 10:
-			screenshootNumber = 4;
+			screenshotNumber = 4;
 			break;
 		case 12:
-			screenshootNumber = 5;
+			screenshotNumber = 5;
 			break;
 		default:
 			break;
 		}
-		BuyFullVersionController.ShowScreenshot (screenshootNumber);
+		BuyFullVersionController.ShowScreenshot (screenshotNumber);
 	}
 
 	void HideFullVersionAd () {

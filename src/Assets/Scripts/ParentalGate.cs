@@ -20,7 +20,7 @@ public class ParentalGate : PopupUIManagerWindowBase {
 	string selectedColor;
 	int remainingTaps;
 	int originalRemainingTaps;
-	bool parentalGateSuccees;
+	bool parentalGateSucceeded;
 
 	string [,] ColorsText = {
 		{"pink", "yellow", "green"},
@@ -130,10 +130,10 @@ public class ParentalGate : PopupUIManagerWindowBase {
 			Singleton<GameManager>.instance.analyticsKit.Post("ParentalGateSuccess", new Dictionary<string, object> {
 				{ "GateReason", parentalGateReason }
 			});
-			parentalGateSuccees = true;
+			parentalGateSucceeded = true;
 			DOTween.Sequence().AppendInterval(0.4f)
 				.AppendCallback(delegate {
-					Close(false, 0, parentalGateSuccees);
+					Close(false, 0, parentalGateSucceeded);
 				})
 				.AppendInterval(0.1f)
 				.AppendCallback(delegate {

@@ -5,11 +5,11 @@ using DG.Tweening;
 public class Experiment1_Soda : MonoBehaviour
 {
     Interactable interactable;
-    Tweener wateringTweener;
-    Tweener wateringPositionTweener;
+    Tweener servingTweener;
+    Tweener servingPositionTweener;
 
-    Vector3 wateringCanRotation = new Vector3(0, 0, 45);
-    Vector3 wateringPosition = new Vector3(0, 1, 0);
+    Vector3 servingRotation = new Vector3(0, 0, 45);
+    Vector3 servingPosition = new Vector3(0, 1, 0);
 
     // Start is called before the first frame update
     void Start()
@@ -28,16 +28,16 @@ public class Experiment1_Soda : MonoBehaviour
 
     private void CancelTweeners()
     {
-        if (wateringTweener != null)
+        if (servingTweener != null)
         {
-            wateringTweener.Kill();
-            wateringTweener = null;
+            servingTweener.Kill();
+            servingTweener = null;
         }
 
-        if (wateringPositionTweener != null)
+        if (servingPositionTweener != null)
         {
-            wateringPositionTweener.Kill();
-            wateringPositionTweener = null;
+            servingPositionTweener.Kill();
+            servingPositionTweener = null;
         }
     }
 
@@ -45,15 +45,15 @@ public class Experiment1_Soda : MonoBehaviour
     {
         CancelTweeners();
 
-        wateringTweener = interactable.view.transform.DOLocalRotate(wateringCanRotation, 0.2f);
-        wateringPositionTweener = interactable.view.transform.DOLocalMove(wateringPosition, 0.2f);
+        servingTweener = interactable.view.transform.DOLocalRotate(servingRotation, 0.2f);
+        servingPositionTweener = interactable.view.transform.DOLocalMove(servingPosition, 0.2f);
     }
 
     private void EndServingTransition()
     {
         CancelTweeners();
 
-        wateringTweener = interactable.view.transform.DOLocalRotate(Vector3.zero, 0.2f);
-        wateringPositionTweener = interactable.view.transform.DOLocalMove(Vector3.zero, 0.2f);
+        servingTweener = interactable.view.transform.DOLocalRotate(Vector3.zero, 0.2f);
+        servingPositionTweener = interactable.view.transform.DOLocalMove(Vector3.zero, 0.2f);
     }
 }

@@ -51,7 +51,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 	private RaycastHit[] newRaycastHits = new RaycastHit[10];
 	private RaycastHit[] emptyRaycastHits = new RaycastHit[10];
 
-	private PhysicMaterial oldDraggingMaterial;
+	private PhysicMaterial originalSurfaceMaterial;
 
 	// Number of frames that Interactable's rigidbody will update it's position when
 	// it's not being dragged, this prevents some Interactables from getting stuck
@@ -304,7 +304,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 		isDragging = false;
 
 		SetViewLayer (view, oldLayer);
-		surfaceCollider.material = oldDraggingMaterial;
+		surfaceCollider.material = originalSurfaceMaterial;
 
 		// Get Interactable location triggers
 		betweenInteractablesCollider.enabled = true;
@@ -508,7 +508,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 		oldLayer = view.layer;
 		onTopLayer = 31;
-		oldDraggingMaterial = surfaceCollider.material;
+		originalSurfaceMaterial = surfaceCollider.material;
 
 		rayForReceivers = new Ray ();
 

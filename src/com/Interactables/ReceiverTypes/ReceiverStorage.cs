@@ -253,10 +253,10 @@ public class ReceiverStorage : ReceiverReaction
 
     public bool CheckFreeSpace(Interactable interactable)
     {
-        bool check1 = GetFreePosition(interactable.storable.size) > -1;
-        bool check2 = storedInteractableSize == StorableSize.Null || storedInteractableSize == interactable.storable.size;
+        bool hasFreePosition = GetFreePosition(interactable.storable.size) > -1;
+        bool isSizeCompatible = storedInteractableSize == StorableSize.Null || storedInteractableSize == interactable.storable.size;
 
-        return (check1 && check2);
+        return (hasFreePosition && isSizeCompatible);
     }
 
     void AddStorable(StorableProperty storable)

@@ -17,7 +17,7 @@ public class BackToPositionAndRotationOnDropTouchEvent : TouchEvent
         interactable.transform.DOJump(startingPosition, 1, 1, 0.5f).SetEase(Ease.OutQuad);
         interactable.view.transform.DORotate(startingRotation, 0.5f).OnComplete(() =>
         {
-            EndRestortingPositionAndRotation();
+            EndRestoringPositionAndRotation();
         });
 
         interactable.interactableRigidbody.useGravity = false;
@@ -26,7 +26,7 @@ public class BackToPositionAndRotationOnDropTouchEvent : TouchEvent
         return false;
     }
 
-    void EndRestortingPositionAndRotation()
+    void EndRestoringPositionAndRotation()
     {
         interactable.SetBusy(false);
     }

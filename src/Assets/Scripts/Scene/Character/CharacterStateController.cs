@@ -23,7 +23,7 @@ public class CharacterStateController : MonoBehaviour
     int randomPose2Hash;
     int randomPose3Hash;
     int randomPose4Hash;
-    int randomPoseShrug;
+    int randomPoseShrugHash;
     int clapHash;
 
     int randomLike1Hash;
@@ -58,7 +58,7 @@ public class CharacterStateController : MonoBehaviour
         characterAnimator.ResetTrigger(randomPose2Hash);
         characterAnimator.ResetTrigger(randomPose3Hash);
         characterAnimator.ResetTrigger(randomPose4Hash);
-        characterAnimator.ResetTrigger(randomPoseShrug);
+        characterAnimator.ResetTrigger(randomPoseShrugHash);
         characterAnimator.ResetTrigger(clapHash);
         characterAnimator.ResetTrigger(randomLike1Hash);
         characterAnimator.ResetTrigger(randomLike2Hash);
@@ -285,7 +285,7 @@ public class CharacterStateController : MonoBehaviour
             }
             else if (randomNum == 5 && GetIfHandsEmpty())
             {
-                characterAnimator.SetTrigger(randomPoseShrug);
+                characterAnimator.SetTrigger(randomPoseShrugHash);
             }
         }
     }
@@ -315,7 +315,7 @@ public class CharacterStateController : MonoBehaviour
         randomPose2Hash = Animator.StringToHash("RandomPose2");
         randomPose3Hash = Animator.StringToHash("RandomPose3");
         randomPose4Hash = Animator.StringToHash("RandomPose4");
-        randomPoseShrug = Animator.StringToHash("RandomPoseShrug");
+        randomPoseShrugHash = Animator.StringToHash("RandomPoseShrug");
         clapHash = Animator.StringToHash("Clap");
         randomLike1Hash = Animator.StringToHash("RandomLike1");
         randomLike2Hash = Animator.StringToHash("RandomLike2");

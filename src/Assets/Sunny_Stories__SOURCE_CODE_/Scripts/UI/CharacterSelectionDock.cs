@@ -36,7 +36,7 @@ public class CharacterSelectionDock : MonoBehaviour
 
 	private bool canPullCharacter;
 
-	private Vector3 startingTouchPosition = Vector3.zero;
+	private Vector3 startingGroupPosition = Vector3.zero;
 	private Vector3 deltaTouchPosition = Vector3.zero;
 
 	public void ShowCharacterSelectionDock()
@@ -88,7 +88,7 @@ public class CharacterSelectionDock : MonoBehaviour
 		actualCharacter = button.originalCharacter;
 		actualButton = button;
 
-		startingTouchPosition = charactersGroup.localPosition;
+		startingGroupPosition = charactersGroup.localPosition;
 
 		canPullCharacter = true;
 	}
@@ -115,7 +115,7 @@ public class CharacterSelectionDock : MonoBehaviour
 		{
 			Vector3 targetLocalPos = actualButton.view.transform.localPosition;
 
-			if ((targetLocalPos.y < actualButton.posY && deltaTouchPosition.y < 0) || (startingTouchPosition.y - deltaTouchPosition.y < -100))
+			if ((targetLocalPos.y < actualButton.posY && deltaTouchPosition.y < 0) || (startingGroupPosition.y - deltaTouchPosition.y < -100))
 				targetLocalPos.y += deltaTouchPosition.y * 0.1f;
 			else
 				targetLocalPos.y += deltaTouchPosition.y;
@@ -126,7 +126,7 @@ public class CharacterSelectionDock : MonoBehaviour
 				PullCharacterFromDock(eventData);
 			else
 			{
-				if (Mathf.Abs(startingTouchPosition.x - charactersGroup.localPosition.x) > 0.5f)
+				if (Mathf.Abs(startingGroupPosition.x - charactersGroup.localPosition.x) > 0.5f)
 					CancelCharacterPull();
 			}
 		}
@@ -399,9 +399,9 @@ public class CharacterSelectionDock : MonoBehaviour
 
 	private void CreateCharacterButtons(bool userBoughtFullVersion = false)
 	{
-		foreach (var character in characterSelectionButtons)
+		foreach (var button in characterSelectionButtons)
 		{
-			character.gameObject.SetActive(character.isIncludedInFreeVersion || Singleton<GameManager>.instance.appDefinition.isFullVersion);
+			button.gameObject.SetActive(button.isIncludedInFreeVersion || Singleton<GameManager>.instance.appDefinition.isFullVersion);
 		}
 	}
 

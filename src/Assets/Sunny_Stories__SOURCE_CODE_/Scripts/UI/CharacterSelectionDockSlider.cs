@@ -15,8 +15,8 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 	private float deltaTouchPosition;
 	private float lastTouchPosition;
 	private float collapsedPosition;
-	private float deltaY;
-	private float touchStart;
+	private float draggedDockY;
+	private float dragStartDockY;
 	private bool isDragging = false;
 
 	void IBeginDragHandler.OnBeginDrag(PointerEventData eventData)
@@ -28,8 +28,8 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 
 		Vector3 worldTouchPosition = Camera.main.ScreenToWorldPoint(mousePosition);
 
-		deltaY = dockTransform.localPosition.y;
-		touchStart = deltaY;
+		draggedDockY = dockTransform.localPosition.y;
+		dragStartDockY = draggedDockY;
 		deltaTouchPosition = worldTouchPosition.y;
 		lastTouchPosition = worldTouchPosition.y;
 	}
@@ -46,15 +46,15 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 		deltaTouchPosition = worldTouchPosition.y - lastTouchPosition;
 		lastTouchPosition = worldTouchPosition.y;
 
-		deltaY += deltaTouchPosition;
+		draggedDockY += deltaTouchPosition;
 
-		float finalPosition = deltaY;
+		float finalPosition = draggedDockY;
 		float stretchingAmount = 0;
 
 		if (finalPosition < 0)
 		{
 			finalPosition = 0;
-			stretchingAmount = Mathf.Abs(deltaY * 0.5f);
+			stretchingAmount = Mathf.Abs(draggedDockY * 0.5f);
 
 			if (stretchingAmount > 1.0f)
 				ExecuteEvents.Execute(eventData.pointerPress, eventData, ExecuteEvents.endDragHandler);
@@ -62,7 +62,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 		else if (finalPosition > expandedPosition)
 		{
 			finalPosition = expandedPosition;
-			stretchingAmount = (expandedPosition - Mathf.Abs(deltaY));
+			stretchingAmount = (expandedPosition - Mathf.Abs(draggedDockY));
 
 			if (stretchingAmount < -0.35f)
 				ExecuteEvents.Execute(eventData.pointerPress, eventData, ExecuteEvents.endDragHandler);
@@ -77,7 +77,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 	void IEndDragHandler.OnEndDrag(PointerEventData eventData)
 	{
 		eventData.pointerDrag = null;
-		if (touchStart < deltaY)
+		if (dragStartDockY < draggedDockY)
 		{
 			OpenDock();
 		}

@@ -20,7 +20,7 @@ public class Experiment5_Plant : ReceiverReaction
     public Transform plantView;
 
     private bool isSeedInside = false;
-    private bool isPlantGrow = false;
+    private bool isPlantGrown = false;
 
     public override bool CheckReactionConditions(Interactable interactable)
     {
@@ -43,7 +43,7 @@ public class Experiment5_Plant : ReceiverReaction
             interactable.interactableType == InteractableType.WateringCan)
         {
             if (isSeedInside == true &&
-                isPlantGrow == false)
+                isPlantGrown == false)
             {
                 interactable.GetComponent<WateringCan>().ShowWateringTransition();
 
@@ -125,9 +125,9 @@ public class Experiment5_Plant : ReceiverReaction
 
     private void GrowPlant()
     {
-        if (isPlantGrow == false)
+        if (isPlantGrown == false)
         {
-            isPlantGrow = true;
+            isPlantGrown = true;
 
             plantView.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutElastic).SetDelay(0.3f).OnStart(ShowParticles);
         }
@@ -146,7 +146,7 @@ public class Experiment5_Plant : ReceiverReaction
         {
             seedHint.ShowHint();
         }
-        else if (isSeedInside == true && isPlantGrow == false)
+        else if (isSeedInside == true && isPlantGrown == false)
         {
             wateringCanHint.ShowHint();
         }

@@ -18,7 +18,7 @@ public class Experiment6_GearEngine : MonoBehaviour
 
     private bool isBatteryAttached = false;
     private bool isGearAttached = false;
-    private bool isHintActive = false;
+    private bool canShowHint = false;
 
     public void OnExperimentStoringEvent(StorableType storableType, bool isStored)
     {
@@ -53,10 +53,10 @@ public class Experiment6_GearEngine : MonoBehaviour
 
     public void ShowHint()
     {
-        if (isHintActive == false)
+        if (canShowHint == false)
             return;
 
-        isHintActive = false;
+        canShowHint = false;
 
         if (isBatteryAttached == true && isGearAttached == false)
         {
@@ -81,7 +81,7 @@ public class Experiment6_GearEngine : MonoBehaviour
 
     private void OnHintCoolDown()
     {
-        isHintActive = true;
+        canShowHint = true;
     }
 
     private void OnEnable()
@@ -113,6 +113,6 @@ public class Experiment6_GearEngine : MonoBehaviour
 
     private void Start()
     {
-        isHintActive = true;
+        canShowHint = true;
     }
 }

@@ -97,7 +97,7 @@ public class LabFlask : CharacterInteraction
 
         DOVirtual.DelayedCall(0.6f, () =>
         {
-            EndWateringTransition();
+            EndServingAnimation();
         });
     }
 
@@ -112,7 +112,7 @@ public class LabFlask : CharacterInteraction
         }
     }
 
-    private void EndWateringTransition()
+    private void EndServingAnimation()
     {
         if (servingTweener != null)
         {

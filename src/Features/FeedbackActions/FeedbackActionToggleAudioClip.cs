@@ -70,8 +70,7 @@ public class FeedbackActionToggleAudioClip : MonoBehaviour, IFeedbackAction
     {
         // Play sounds after game started
 
-        GameState gameState = GameManager.instance.gameState;
-        switch (gameState)
+        switch (GameManager.instance.gameState)
         {
             case GameState.Playing:
                 isGameStarted = true;

@@ -16,8 +16,8 @@ public class CharacterAnimationEvents : MonoBehaviour {
     private void Start() {
         //Since it's impossible to obtain enum values on a animationEvent, 
         //This casts the character values used for animation events into booleans 
-        isAdult = characterProperty.characterAge == CharacterAge.Adult ? true : false;
-        isMale = characterProperty.characterGender == CharacterGender.Male ? true : false;
+        isAdult = characterProperty.characterAge == CharacterAge.Adult;
+        isMale = characterProperty.characterGender == CharacterGender.Male;
     }
 
 

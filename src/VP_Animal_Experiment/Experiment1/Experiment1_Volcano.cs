@@ -197,7 +197,7 @@ public class Experiment1_Volcano : ReceiverReaction
         volcanoView.DOScale(Vector3.one, 0.2f).SetDelay(0.5f).SetEase(Ease.OutBack);
 
         DOVirtual.DelayedCall(0.5f, () => {
-            OnLavaEruptionStarted();;
+            OnLavaEruptionStarted();
         });
 
         DOVirtual.DelayedCall(3f, () => {

@@ -126,8 +126,7 @@ public class CharacterCaptor : ReceiverReaction {
 
     void OnGameStateChanged()
     {
-        GameState gameState = GameManager.instance.gameState;
-        if (gameState != GameState.Playing)
+        if (GameManager.instance.gameState != GameState.Playing)
             return;
 
         isGameStarted = true;

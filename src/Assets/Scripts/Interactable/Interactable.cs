@@ -468,8 +468,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 	private void OnGameStateChanged ()
 	{
-		GameState gameState = GameManager.instance.gameState;
-		if (gameState == GameState.GameTitle) {
+		if (GameManager.instance.gameState == GameState.GameTitle) {
 			//on Game Title, cancel all drags
 			CancelDrag (null);
 		}

@@ -101,11 +101,7 @@ public class LocationNavigation : MonoBehaviour, IBeginDragHandler, IDragHandler
 
         if (locationController.allowScroll)
         {
-            float deltaX;
-
-            deltaX = -eventData.delta.x * .01f;
-
-            MoveCamera(deltaX);
+            MoveCamera(-eventData.delta.x * .01f);
         }
         else if (locationController.allowRotation)
         {

@@ -64,7 +64,7 @@ public class SchoolBus : MonoBehaviour {
         transform.DOLocalRotate(new Vector3(0, -90f, 0), 0.5f);
         transform.DOMoveX(-11.5f, 0.1f).SetEase(Ease.InOutQuad);
         transform.DOMoveX(-11.33f, 0.5f).SetEase(Ease.InOutQuad).SetDelay(0.1f);
-        BusDoor.DOLocalMoveX(-1.75f,0.3f).SetEase(Ease.OutQuad).SetDelay(0.35f+0.15f).OnStart(PlayBusBrakeClip);;
+        BusDoor.DOLocalMoveX(-1.75f,0.3f).SetEase(Ease.OutQuad).SetDelay(0.35f+0.15f).OnStart(PlayBusBrakeClip);
         BusDoor.DOLocalMoveZ(0.74f, 0.7f).SetEase(Ease.InOutQuad).SetDelay(0.35f+0.15f);
         if (!cameraOn)
         {
@@ -100,7 +100,7 @@ public class SchoolBus : MonoBehaviour {
         
         busState = BusState.DrivingInCircles;
         if (cameraOn) {
-            busState = SchoolBus.BusState.DrivingToBusStop;
+            busState = BusState.DrivingToBusStop;
         }
     }
 

@@ -359,8 +359,6 @@ public class ReceiverStorage : ReceiverReaction
 
     Interactable GetStoredInteractable()
     {
-        Interactable interactable = null;
-
         if (destinationBooks != null)
         {
             for (int i = destinationBooks.childCount; i > 0; i--)
@@ -434,7 +432,7 @@ public class ReceiverStorage : ReceiverReaction
             }
         }
 
-        return interactable;
+        return null;
     }
 
     void Start()

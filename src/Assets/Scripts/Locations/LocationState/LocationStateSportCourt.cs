@@ -156,9 +156,7 @@ public class LocationStateSportCourt : MonoBehaviour, ILocationState
 
     private void OnGameStateChanged()
     {
-        GameState gameState = Singleton<GameManager>.instance.gameState;
-
-        if (gameState != GameState.Playing)
+        if (Singleton<GameManager>.instance.gameState != GameState.Playing)
             return;
 
         isGameStarted = true;

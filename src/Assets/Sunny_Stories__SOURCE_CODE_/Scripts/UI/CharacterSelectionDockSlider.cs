@@ -153,7 +153,7 @@ public class CharacterSelectionDockSlider : MonoBehaviour, IBeginDragHandler, ID
 			float ellipsisBigger = 1 + 0.02f * Mathf.Cos(6 * Time.time);
 			float ellipsisSmaller = 1 + 0.02f * Mathf.Sin(6 * Time.time);
 
-			dragger.transform.localScale = new Vector3(ellipsisBigger, ellipsisSmaller, 1);
+			dragger.localScale = new Vector3(ellipsisBigger, ellipsisSmaller, 1);
 
 		}
 	}

@@ -54,14 +54,14 @@ public class GameTitleController : MonoBehaviour
 		float ellipsisBigger = 1 + 0.02f * Mathf.Cos(8 * Time.time);
 		float ellipsisSmaller = 1 - 0.02f * Mathf.Cos(8 * Time.time);
 
-		ButtonPlayTransform.transform.localScale = new Vector3(ellipsisBigger, ellipsisSmaller, 1);
+		ButtonPlayTransform.localScale = new Vector3(ellipsisBigger, ellipsisSmaller, 1);
 
 		//stories logo
 		float angle = 2f * Mathf.Sin(3 * Time.time);
-		StoriesTransform.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
+		StoriesTransform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
 
 		//sunny
 		float yAmp = 200f + 6f * Mathf.Cos(1.5f * Time.time);
-		SunnyTransform.transform.localPosition = new Vector3(0, yAmp, 0);
+		SunnyTransform.localPosition = new Vector3(0, yAmp, 0);
 	}
 }

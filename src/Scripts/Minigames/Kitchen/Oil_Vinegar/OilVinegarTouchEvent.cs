@@ -14,7 +14,7 @@ public class OilVinegarTouchEvent : TouchEvent
 		vesselView.DOKill();
 		vesselView.localScale = Vector3.one;
 		vesselView.DOLocalRotate(new Vector3(0f, 0f, 45f), 0.2f);
-		particles.SetActive(value: true);
+		particles.SetActive(true);
 
 		return false;
 	}
@@ -23,13 +23,13 @@ public class OilVinegarTouchEvent : TouchEvent
 	{
 		vesselView.DOKill();
 		vesselView.DOLocalRotate(new Vector3(0f, dropRotataion, 0f), 0.2f);
-		particles.SetActive(value: false);
+		particles.SetActive(false);
 
 		return false;
 	}
 
 	private void Start()
 	{
-		particles.SetActive(value: false);
+		particles.SetActive(false);
 	}
 }

@@ -12,7 +12,7 @@ public class SaltPepperTouchEvent : TouchEvent
 	{
 		vesselView.DOKill();
 		vesselView.DOLocalRotate(new Vector3(0f, 0f, 180f), 0.2f).OnComplete(StartJump);
-		particles.gameObject.SetActive(value: true);
+		particles.gameObject.SetActive(true);
 
 		return false;
 	}
@@ -22,7 +22,7 @@ public class SaltPepperTouchEvent : TouchEvent
 		vesselView.DOKill();
 		vesselView.DOLocalRotate(Vector3.zero, 0.2f);
 		vesselView.DOLocalMove(Vector3.zero, 0.2f);
-		particles.gameObject.SetActive(value: false);
+		particles.gameObject.SetActive(false);
 
 		return false;
 	}
@@ -51,6 +51,6 @@ public class SaltPepperTouchEvent : TouchEvent
 
 	private void Start()
 	{
-		particles.gameObject.SetActive(value: false);
+		particles.gameObject.SetActive(false);
 	}
 }

@@ -7,19 +7,19 @@ public class SwitchViewOnStorableEvent : MonoBehaviour, IStorableEvent
 
     void Awake()
     {
-        viewOnStored.gameObject.SetActive(false);
-        viewOnReleased.gameObject.SetActive(true);
+        viewOnStored.SetActive(false);
+        viewOnReleased.SetActive(true);
     }
 
     void IStorableEvent.OnReleased(ReceiverStorage storage)
     {
-        viewOnStored.gameObject.SetActive(false);
-        viewOnReleased.gameObject.SetActive(true);
+        viewOnStored.SetActive(false);
+        viewOnReleased.SetActive(true);
     }
 
     void IStorableEvent.OnStored(ReceiverStorage storage)
     {
-        viewOnStored.gameObject.SetActive(true);
-        viewOnReleased.gameObject.SetActive(false);
+        viewOnStored.SetActive(true);
+        viewOnReleased.SetActive(false);
     }
 }

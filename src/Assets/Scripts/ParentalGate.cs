@@ -49,7 +49,7 @@ public class ParentalGate : PopupUIManagerWindowBase {
     }
 
 	void SetChallenge () {
-		selectedColor = colors[Random.Range(0, 3)];
+		selectedColor = colors[Random.Range(0, colors.Length)];
 		remainingTaps = Random.Range(3, 5);
 		originalRemainingTaps = remainingTaps;
 	}

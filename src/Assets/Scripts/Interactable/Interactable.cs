@@ -32,7 +32,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 	private static PhysicMaterial draggingMaterial;
 
 	// Layer mask of the reaction layer, used to raycast for Receivers
-	private const int layerMaskForReceiversRaycast = 1 << 13;
+	private const int layerMaskForReceiversRaycast = 1 << reactionLayer;
 
 	// When Interactable is being dragged, it's position is interpolated towards the
 	// drag destination as if it had a lot of rigidbody.velocity
@@ -92,7 +92,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 	public static void SetViewLayer (GameObject obj, int newLayer)
 	{
-		if (obj.layer != 8 && obj.layer != reactionLayer) { // don't change the layer of touch or reaction child gameobjects
+		if (obj.layer != touchLayer && obj.layer != reactionLayer) { // don't change the layer of touch or reaction child gameobjects
 			obj.layer = newLayer;
 		}
 
@@ -101,7 +101,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 			if (interactable != null) { // If obj has an interactable component, then the recursive will stop here
 				SetViewLayer (interactable.view, newLayer);
 			} else {
-				if (obj.transform.GetChild (i).gameObject.layer != 8 &&
+				if (obj.transform.GetChild (i).gameObject.layer != touchLayer &&
 				    obj.transform.GetChild (i).gameObject.layer != reactionLayer) { // don't change the layer of touch or reaction child gameobjects
 					obj.transform.GetChild (i).gameObject.layer = newLayer;
 				}
@@ -190,7 +190,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 		KillDragAndDropTweeners ();
 
-		// Tween Scale, Rotation and Movemesnt to the definied values according to drag position
+		// Tween Scale, Rotation and Movement to the defined values according to drag position
 		scaleTween = view.transform.DOScale (scaleOnDrag, 0.2f)
 			.SetEase (Ease.OutQuad);
 		rotationTween = view.transform.DOLocalRotate (rotationOnDrag, 0.2f)
@@ -264,7 +264,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 				receiverReactions.Add (reaction);
 			}
 		}
-		// Sort receiverRections list to check distances with the interactable center
+		// Sort receiverReactions list to check distances with the interactable center
 		receiverReactions.Sort ((ReceiverReaction reaction1, ReceiverReaction reaction2) => {
 			return Vector3.Distance (surfaceCollider.bounds.center, reaction1.transform.position)
 				.CompareTo (Vector3.Distance (surfaceCollider.bounds.center, reaction2.transform.position));
@@ -316,7 +316,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 			}
 		}
 
-		// If Interactable was hitting Interctable Location Trigger, adds force in the opposite direction
+		// If Interactable was hitting Interactable Location Trigger, adds force in the opposite direction
 		if (betweenInteractablesTrigger.isTouchingOtherInteractableTrigger) {
 			interactableRigidbody.AddForce (-Camera.main.transform.forward);
 		}
@@ -363,7 +363,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 			KillDragAndDropTweeners ();
 
-			// Tween Scale, Rotation and Movemesnt to the definied values according to drop position
+			// Tween Scale, Rotation and Movement to the defined values according to drop position
 			if (!isBusy) {
 				scaleTween = view.transform.DOScale (scaleOnDrop, 0.2f)
 					.SetEase (Ease.OutQuad);
@@ -406,7 +406,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
 		// Detects when Interactable is being dragged to screen edges, call
 		// OnInteractableIsOnScreenEdge or OnInteractableExitFromScreenEdge
-		// and calls LooAtCamera function to rotate Interactable looking at camera position
+		// and calls LookAtCamera function to rotate Interactable looking at camera position
 		float minWidth = Screen.width * 0.1f;
 		float maxWidth = Screen.width * 0.9f;
 		float minZ = 8;
@@ -539,7 +539,7 @@ public class Interactable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 		GameManager.instance.gameStateChanged -= OnGameStateChanged;
 	}
 
-	// Interpolate Interactable position to the destinatination pos
+	// Interpolate Interactable position to the destination pos
 	void FixedUpdate ()
 	{
 		if (isDragging && frameCount > 1) {

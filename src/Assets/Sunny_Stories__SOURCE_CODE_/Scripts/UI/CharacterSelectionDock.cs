@@ -356,11 +356,11 @@ public class CharacterSelectionDock : MonoBehaviour
 		{
 			if (button.isAnimating || !useTransition)
 			{
-				button.transform.localPosition = new Vector3(extremeXPos + button.positionInDock * 0.7f, 0, 0);
+				button.transform.localPosition = new Vector3(extremeXPos + button.positionInDock * spaceBetweenCharacters, 0, 0);
 			}
 			else
 			{
-				button.transform.DOLocalMoveX(extremeXPos + button.positionInDock * 0.7f, 0.5f).SetEase(Ease.OutExpo);
+				button.transform.DOLocalMoveX(extremeXPos + button.positionInDock * spaceBetweenCharacters, 0.5f).SetEase(Ease.OutExpo);
 			}
 		}
 

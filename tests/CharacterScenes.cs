@@ -1,4 +1,4 @@
-// Scene builders for the character, captor and dock tests (jobs 7, 32 to 36).
+// Scene builders for the character, captor and dock tests.
 using System;
 using UnityEngine;
 using Example;

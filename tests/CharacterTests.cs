@@ -1,4 +1,4 @@
-// Jobs 32 to 36: character look, states, captors, limbs and the character dock.
+// Character look, states, captors, limbs and the character dock.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Scene builders for the experiments, the laboratory and the item pool (jobs 37 to 42). They stand in the first room,
+// Scene builders for the experiments, the laboratory and the item pool. They stand in the first room,
 // receivers in a row at y = 4 and the items to drag in a row at y = -2, 10 units in front of the camera.
 using UnityEngine;
 using Example;

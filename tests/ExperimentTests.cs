@@ -1,4 +1,4 @@
-// Jobs 37 to 42: the experiments and their tap hints, the laboratory, taking an item out of a pool.
+// The experiments and their tap hints, the laboratory, taking an item out of a pool.
 using System.Linq;
 using UnityEngine;
 using Xunit;

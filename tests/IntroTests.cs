@@ -1,4 +1,4 @@
-// Job 2 (the intro cut-scene between Play and Playing) and job 7 (characters outside the free version go to the dock, locked).
+// The intro cut-scene between Play and Playing, and characters outside the free version going to the dock, locked.
 using System.Linq;
 using UnityEngine;
 using Xunit;

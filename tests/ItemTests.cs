@@ -1,4 +1,4 @@
-// Jobs 21 to 31: items dragged onto receivers.
+// Items dragged onto receivers.
 using UnityEngine;
 using Xunit;
 using Example;

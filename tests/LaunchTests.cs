@@ -1,4 +1,4 @@
-// Jobs 1 and 3: launch to the title, and the scene change behind the curtain.
+// Launch to the title, and the scene change behind the curtain.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;

@@ -1,4 +1,4 @@
-// Scene builders for the minigame tests (jobs 43 to 49): robot, gachapon, conveyor, bus, kitchen, tool room, class board.
+// Scene builders for the minigame tests: robot, gachapon, conveyor, bus, kitchen, tool room, class board.
 using UnityEngine;
 using Example;
 using static Example.SceneBuilder;

@@ -1,4 +1,4 @@
-// Jobs 43 to 49: robot toy, gachapon, conveyor food, school bus, kitchen, tool room, class board.
+// Robot toy, gachapon, conveyor food, school bus, kitchen, tool room, class board.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 10 and 13 to 20: moving between rooms, scrolling, room states, light, props, garbage, restroom, weather.
+// Moving between rooms, scrolling, room states, light, props, garbage, restroom, weather.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Analytics;

@@ -1,4 +1,4 @@
-// Jobs 4, 5, 6, 10 and 11: the parental gate, the parental control, the full version, their analytics, More Apps.
+// The parental gate, the parental control, the full version, their analytics, More Apps.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 8, 9 and 12: sound preferences and the speaker, the language, particle effects.
+// Sound preferences and the speaker, the language, particle effects.
 using UnityEngine;
 using Xunit;
 using Example;

@@ -21,7 +21,6 @@ namespace DG.Tweening
         InBounce, OutBounce, InOutBounce
     }
 
-    // Incremental is accepted and played as Restart.
     public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }

@@ -201,12 +201,22 @@ public class RoomTests : GameTest
 		Assert.Equal(0.5f, Time.time - time, 2);
 		Assert.Equal(Time.time * 0.2f, sea.sharedMaterial.GetTextureOffset("_MainTex").x, 2);
 
+		// a room left and entered again shows the weather set while it was away
+		Engine.Tap(ScreenOf(room.toFirst));
+		Engine.Run(3f);
+		WeatherManager.instance.UpdateWeatherValue(0.1f);
+		Engine.Tap(ScreenOf(room.toSecond));
+		Engine.Run(3f);
+		Assert.True(sunny.activeSelf);
+		Assert.False(snowy.activeSelf);
+		Assert.Equal(10f, snow.emission.rateOverTime, 2);
+
 		// a switch that is gone hears the weather no more
 		Object.Destroy(switcher);
 		Engine.Step();
-		WeatherManager.instance.UpdateWeatherValue(0.1f);
-		Assert.False(sunny.activeSelf);
-		Assert.Equal(10f, snow.emission.rateOverTime, 2);
+		WeatherManager.instance.UpdateWeatherValue(0.8f);
+		Assert.True(sunny.activeSelf);
+		Assert.Equal(80f, snow.emission.rateOverTime, 2);
 		Assert.Empty(errors);
 	}
 

@@ -13,7 +13,7 @@ public class WeatherDelegate : MonoBehaviour
         Singleton<WeatherManager>.instance.AddDelegate(this);
     }
 
-    public virtual void OnDisable()
+    public virtual void OnDestroy()
     {
         Singleton<WeatherManager>.instance.RemoveDelegate(this);
     }

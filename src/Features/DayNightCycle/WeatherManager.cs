@@ -24,7 +24,8 @@ public class WeatherManager : Singleton<WeatherManager>
 
     public void AddDelegate (WeatherDelegate weatherDelegate)
     {
-        weatherDelegates.Add(weatherDelegate);
+        if (!weatherDelegates.Contains(weatherDelegate))
+            weatherDelegates.Add(weatherDelegate);
     }
 
     public void RemoveDelegate (WeatherDelegate weatherDelegate)
